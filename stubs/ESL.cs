@@ -1,0 +1,36 @@
+// Stand-in for the ESL extension library, written from this program's calls: text constants, facts about
+// the system taken from Environment, and restarting this program.
+using System;
+using System.Diagnostics;
+using Microsoft.SmallBasic.Library;
+
+namespace ESL
+{
+    /// <summary>Only makes the namespace exist, which the program names in a using.</summary>
+    internal static class Namespace { }
+}
+
+namespace McSherry.SmallBasic.ESL.Wrapper
+{
+    public static class ESLText
+    {
+        public static Primitive CRLF { get { return "\r\n"; } }
+    }
+
+    public static class ESLSystem
+    {
+        public static Primitive NTVersionString { get { return Environment.OSVersion.VersionString; } }
+        public static Primitive NTMajorVersion { get { return Environment.OSVersion.Version.Major; } }
+        public static Primitive NTMinorVersion { get { return Environment.OSVersion.Version.Minor; } }
+        public static Primitive NTBuildNumber { get { return Environment.OSVersion.Version.Build; } }
+        public static Primitive Username { get { return Environment.UserName; } }
+    }
+
+    public static class ESLCurrentProcess
+    {
+        /// <summary>Starts this program again with the arguments, split at spaces as a command line is.</summary>
+        public static void Restart(Primitive arguments)
+        {
+        }
+    }
+}

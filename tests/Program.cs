@@ -1,0 +1,27 @@
+using System;
+using System.Reflection;
+using Microsoft.SmallBasic.Library;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Reaches the program's private statics and subroutines, as its own code does.</summary>
+static class Player
+{
+    static readonly Type type = Type.GetType("_SmallBasicProgram, Player", true);
+
+    public static Primitive Get(string field)
+    {
+        return (Primitive)type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+    }
+
+    public static void Set(string field, Primitive value)
+    {
+        type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+    }
+
+    public static void Call(string subroutine)
+    {
+        type.GetMethod(subroutine, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+    }
+}
