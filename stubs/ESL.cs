@@ -31,6 +31,12 @@ namespace McSherry.SmallBasic.ESL.Wrapper
         /// <summary>Starts this program again with the arguments, split at spaces as a command line is.</summary>
         public static void Restart(Primitive arguments)
         {
+            string exe = System.Reflection.Assembly.GetEntryAssembly().Location;
+            var info = Type.GetType("Mono.Runtime") != null
+                ? new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "\"" + exe + "\" " + arguments.ToString())
+                : new ProcessStartInfo(exe, arguments.ToString());
+            info.UseShellExecute = false;
+            Process.Start(info);
         }
     }
 }

@@ -123,6 +123,18 @@ namespace Stubs
             return result;
         }
 
+        /// <summary>Shows a dialog owned by the window, then gives the window the keyboard back.</summary>
+        public static T Dialog<T>(Func<T> show)
+        {
+            return Ui(() =>
+            {
+                T result = show();
+                Form.Activate();
+                Form.Focus();
+                return result;
+            });
+        }
+
         /// <summary>Runs a handler on the event thread, with the keys of this moment.</summary>
         public static void Raise(SmallBasicCallback handler, Keys key = Keys.None, Action before = null)
         {

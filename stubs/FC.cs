@@ -77,7 +77,7 @@ namespace FC
 
         static DialogResult Show(Primitive text, Primitive title, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
-            return Engine.Ui(() => MessageBox.Show(Engine.Form, text.ToString(), title.ToString(), buttons, icon));
+            return Engine.Dialog(() => MessageBox.Show(Engine.Form, text.ToString(), title.ToString(), buttons, icon));
         }
 
         public static void ShowMessageAsError(Primitive text) { Show(text, T_ErrorDialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Error); }
@@ -123,6 +123,7 @@ namespace FC
     {
         public static void SetText(Primitive text)
         {
+            Engine.Ui(() => Clipboard.SetText(text.ToString()));
         }
     }
 

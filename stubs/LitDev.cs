@@ -320,21 +320,28 @@ namespace LitDev
         /// <summary>The chosen file, or "" when cancelled. The filter is the Windows Forms one, as given.</summary>
         public static Primitive OpenFile(Primitive filter, Primitive initialDirectory)
         {
-            return Engine.Ui(() =>
+            return Engine.Dialog(() =>
             {
                 using (var dialog = new OpenFileDialog { Filter = filter.ToString(), InitialDirectory = SBFile.Local(initialDirectory) })
                     return dialog.ShowDialog(Engine.Form) == DialogResult.OK ? dialog.FileName : "";
             });
         }
 
+        /// <summary>A bare extension ("png") becomes the filter for that extension; "" when cancelled.</summary>
         public static Primitive SaveFile(Primitive filter, Primitive initialDirectory)
         {
-            return "";
+            string f = filter.ToString();
+            if (!f.Contains("|")) f = f + " files (*." + f + ")|*." + f;
+            return Engine.Dialog(() =>
+            {
+                using (var dialog = new SaveFileDialog { Filter = f, InitialDirectory = SBFile.Local(initialDirectory) })
+                    return dialog.ShowDialog(Engine.Form) == DialogResult.OK ? dialog.FileName : "";
+            });
         }
 
         public static Primitive Confirm(Primitive message, Primitive title)
         {
-            return Engine.Ui(() => MessageBox.Show(Engine.Form, message.ToString(), title.ToString(), MessageBoxButtons.YesNo) == DialogResult.Yes ? "Yes" : "No");
+            return Engine.Dialog(() => MessageBox.Show(Engine.Form, message.ToString(), title.ToString(), MessageBoxButtons.YesNo) == DialogResult.Yes ? "Yes" : "No");
         }
 
         public static void ToolTip(Primitive shapeName, Primitive tip)
@@ -350,6 +357,8 @@ namespace LitDev
     {
         public static void SaveAs(Primitive imageName, Primitive fileName)
         {
+            var image = Engine.FindImage(imageName);
+            if (image != null) lock (Engine.Sync) image.Save(SBFile.Local(fileName), ImageFormat.Png);
         }
     }
 

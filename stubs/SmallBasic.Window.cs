@@ -89,7 +89,7 @@ namespace Microsoft.SmallBasic.Library
 
         public static void ShowMessage(Primitive text, Primitive title)
         {
-            Engine.Ui(() => MessageBox.Show(Engine.Form, text.ToString(), title.ToString()));
+            Engine.Dialog(() => MessageBox.Show(Engine.Form, text.ToString(), title.ToString()));
         }
     }
 

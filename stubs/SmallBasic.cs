@@ -284,7 +284,7 @@ namespace Microsoft.SmallBasic.Library
         public static Primitive Title { get { return title; } set { title = value.ToString(); } }
         public static void Show() { }
         public static void Hide() { }
-        public static void Clear() { }
+        public static void Clear() { if (!Console.IsOutputRedirected) Console.Clear(); }
         public static void WriteLine(Primitive data) { Console.WriteLine(data.ToString()); }
         public static void PauseIfVisible() { }
     }
