@@ -336,7 +336,11 @@ namespace Stubs
             {
                 foreach (var item in Items.Values)
                 {
-                    if (item.Animating) Dirty = true;
+                    if (item.Ms > 0)
+                    {
+                        Dirty = true;
+                        if (!item.Animating) item.Ms = 0;
+                    }
                     var player = item.Control as LitDev.MediaPlayer;
                     if (player != null) player.Check();
                     if (item.Frames > 1 && item.Visible)

@@ -1,0 +1,133 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+/// <summary>Player.exe started as a user starts it, on the test's display, driven with xdotool.</summary>
+sealed class Session : IDisposable
+{
+    readonly Process process;
+    readonly StringBuilder output = new StringBuilder();
+    public string Main { get; private set; }
+
+    public Session(string arguments)
+    {
+        string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Player.exe");
+        process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+        process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+        process.BeginOutputReadLine();
+        Main = Until(() => Windows("^Player 3\\.5").FirstOrDefault(), 40);
+    }
+
+    /// <summary>A folder of page files, one per text.</summary>
+    public static string Folder(string name, params string[] pages)
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "player-test-" + name);
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        Directory.CreateDirectory(folder);
+        for (int n = 0; n < pages.Length; n++) File.WriteAllText(Path.Combine(folder, "p" + (n + 1) + ".txt"), pages[n]);
+        return folder;
+    }
+
+    public static string Run(string program, string arguments)
+    {
+        var p = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+        string text = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        return text.Trim();
+    }
+
+    public static T Until<T>(Func<T> probe, double seconds) where T : class
+    {
+        var end = DateTime.Now.AddSeconds(seconds);
+        while (true)
+        {
+            var value = probe();
+            if (value != null || DateTime.Now > end) return value;
+            Thread.Sleep(100);
+        }
+    }
+
+    /// <summary>This process's windows whose name matches, oldest first.</summary>
+    public string[] Windows(string name)
+    {
+        return Run("xdotool", "search --pid " + process.Id + " --name \"" + name + "\"").Split('\n')
+            .Where(w => w != "" && Regex.IsMatch(Run("xdotool", "getwindowname " + w), name)).OrderBy(w => long.Parse(w)).ToArray();
+    }
+
+    public string Title { get { return Run("xdotool", "getwindowname " + Main); } }
+    public string Output { get { lock (output) return output.ToString(); } }
+    public bool Exited(double seconds) { return process.WaitForExit((int)(seconds * 1000)); }
+
+    /// <summary>Waits until the window has this title, and fails with the title it has.</summary>
+    public void WaitTitle(string title, double seconds = 20)
+    {
+        Xunit.Assert.Equal(title, Until(() => Title == title ? title : null, seconds) ?? Title);
+    }
+
+    /// <summary>Presses keys ("F7", "shift+F4") in the main window.</summary>
+    public void Key(params string[] keys)
+    {
+        Run("xdotool", "windowfocus --sync " + Main + " key --delay 100 " + string.Join(" ", keys));
+    }
+
+    /// <summary>Answers the newest dialog with keys ("Return" for the first button, "Tab Return" for the second).</summary>
+    public string Answer(string keys)
+    {
+        string dialog = Until(() => Windows("^Player 3\\.5").Skip(1).LastOrDefault(), 20);
+        if (dialog == null) return null;
+        Thread.Sleep(500);
+        Run("xdotool", "windowfocus --sync " + dialog + " key --delay 100 " + keys);
+        return dialog;
+    }
+
+    public void Click(int x, int y) { Run("xdotool", "mousemove --sync " + x + " " + y + " click 1"); }
+
+    public int Width { get { return Size(0); } }
+    public int Height { get { return Size(1); } }
+
+    int Size(int index)
+    {
+        string geometry = Run("xdotool", "getwindowgeometry " + Main);
+        return int.Parse(geometry.Split('\n')[2].Split(':')[1].Trim().Split('x')[index]);
+    }
+
+    /// <summary>The colour on screen at a point of the window's drawing area, as "#RRGGBB".</summary>
+    public string Pixel(int x, int y)
+    {
+        string line = Run("import", "-window root -crop 1x1+" + x + "+" + y + " -depth 8 txt:-").Split('\n').Last();
+        int hash = line.IndexOf('#');
+        return hash < 0 ? "" : line.Substring(hash, 7);
+    }
+
+    [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+    [DllImport("libX11.so.6")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
+    [DllImport("libX11.so.6")] static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, long[] xevent);
+    [DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
+
+    /// <summary>Asks the window to close, as a window manager's close button does (WM_DELETE_WINDOW).</summary>
+    public void Close()
+    {
+        IntPtr display = XOpenDisplay(IntPtr.Zero);
+        var window = new IntPtr(long.Parse(Main));
+        // XClientMessageEvent on 64 bits: type, serial, send_event, display, window, message_type, format, data.
+        var e = new long[24];
+        e[0] = 33;
+        e[3] = (long)display;
+        e[4] = (long)window;
+        e[5] = (long)XInternAtom(display, "WM_PROTOCOLS", false);
+        e[6] = 32;
+        e[7] = (long)XInternAtom(display, "WM_DELETE_WINDOW", false);
+        XSendEvent(display, window, false, IntPtr.Zero, e);
+        XCloseDisplay(display);
+    }
+
+    public void Dispose()
+    {
+        if (!process.HasExited) process.Kill();
+    }
+}
