@@ -12,37 +12,37 @@ internal sealed partial class _SmallBasicProgram
       txt = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(txt[pagenum][(Primitive)"line" + i][(Primitive)"location"][(Primitive)"1"], txt[pagenum][(Primitive)"line" + i][(Primitive)"loc"], (Primitive)"1"), txt[pagenum][(Primitive)"line" + i], (Primitive)"loc"), txt[pagenum], (Primitive)"line" + i), txt, pagenum);
       txt = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(txt[pagenum][(Primitive)"line" + i][(Primitive)"location"][(Primitive)"2"], txt[pagenum][(Primitive)"line" + i][(Primitive)"loc"], (Primitive)"2"), txt[pagenum][(Primitive)"line" + i], (Primitive)"loc"), txt[pagenum], (Primitive)"line" + i), txt, pagenum);
     }
-    if ((Primitive)((animationmove == (Primitive)1)))
+    if ((Primitive)((animationmove2 == (Primitive)1)))
     {
       // Direction numbers run clockwise from straight up (1) to up-left (8); the offsets carry
       // lines past the window edges.
       Shapes.Animate(@object[pagenum][i], txt[pagenum][(Primitive)"line" + i][(Primitive)"loc"][(Primitive)"1"], -(Primitive)500, animationtime2);
     }
-    else if ((Primitive)((animationmove == (Primitive)2)))
+    else if ((Primitive)((animationmove2 == (Primitive)2)))
     {
       Shapes.Animate(@object[pagenum][i], (GraphicsWindow.Width + (Primitive)1000), -(Primitive)500, animationtime2);
     }
-    else if ((Primitive)((animationmove == (Primitive)3)))
+    else if ((Primitive)((animationmove2 == (Primitive)3)))
     {
       Shapes.Animate(@object[pagenum][i], (GraphicsWindow.Width + (Primitive)1000), txt[pagenum][(Primitive)"line" + i][(Primitive)"loc"][(Primitive)"2"], animationtime2);
     }
-    else if ((Primitive)((animationmove == (Primitive)4)))
+    else if ((Primitive)((animationmove2 == (Primitive)4)))
     {
       Shapes.Animate(@object[pagenum][i], (GraphicsWindow.Width + (Primitive)1000), (GraphicsWindow.Height + (Primitive)500), animationtime2);
     }
-    else if ((Primitive)((animationmove == (Primitive)5)))
+    else if ((Primitive)((animationmove2 == (Primitive)5)))
     {
       Shapes.Animate(@object[pagenum][i], txt[pagenum][(Primitive)"line" + i][(Primitive)"loc"][(Primitive)"1"], (GraphicsWindow.Height + (Primitive)500), animationtime2);
     }
-    else if ((Primitive)((animationmove == (Primitive)6)))
+    else if ((Primitive)((animationmove2 == (Primitive)6)))
     {
       Shapes.Animate(@object[pagenum][i], -(Primitive)1000, (GraphicsWindow.Height + (Primitive)500), animationtime2);
     }
-    else if ((Primitive)((animationmove == (Primitive)7)))
+    else if ((Primitive)((animationmove2 == (Primitive)7)))
     {
       Shapes.Animate(@object[pagenum][i], -(Primitive)1000, txt[pagenum][(Primitive)"line" + i][(Primitive)"loc"][(Primitive)"2"], animationtime2);
     }
-    else if ((Primitive)((animationmove == (Primitive)8)))
+    else if ((Primitive)((animationmove2 == (Primitive)8)))
     {
       Shapes.Animate(@object[pagenum][i], -(Primitive)1000, -(Primitive)500, animationtime2);
     }
