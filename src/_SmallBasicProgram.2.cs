@@ -1018,9 +1018,9 @@ internal sealed partial class _SmallBasicProgram
                                 Shapes.ShowShape(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "ph"));
                                 LDShapes.SetImage(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "ph"), Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "stop"));
                                 Controls.HideControl(ctmpaudioreg3);
-                                if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg), "ismusic"))
+                                if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "ismusic"))
                                 {
-                                    Shapes.HideShape(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg), "musicimg"));
+                                    Shapes.HideShape(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "musicimg"));
                                 }
                                 mediaplayerstats = Primitive.SetArrayValue(Primitive.SetArrayValue("False", Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "isplaying"), mediaplayerstats, ctmpaudioreg3);
                                 mediaplayerstats = Primitive.SetArrayValue(Primitive.SetArrayValue("True", Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "stopped"), mediaplayerstats, ctmpaudioreg3);
@@ -1035,9 +1035,9 @@ internal sealed partial class _SmallBasicProgram
                         Shapes.ShowShape(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "ph"));
                         LDShapes.SetImage(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "ph"), Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "stop"));
                         Controls.HideControl(ctmpaudioreg3);
-                        if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg), "ismusic"))
+                        if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "ismusic"))
                         {
-                            Shapes.HideShape(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg), "musicimg"));
+                            Shapes.HideShape(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "musicimg"));
                         }
                         mediaplayerstats = Primitive.SetArrayValue(Primitive.SetArrayValue("False", Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "isplaying"), mediaplayerstats, ctmpaudioreg3);
                         mediaplayerstats = Primitive.SetArrayValue(Primitive.SetArrayValue("True", Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "stopped"), mediaplayerstats, ctmpaudioreg3);

@@ -168,7 +168,7 @@ namespace Stubs
         public static bool IsDown(string name)
         {
             var snap = Current;
-            Keys modifiers = snap != null ? snap.Modifiers : Control.ModifierKeys;
+            Keys modifiers = snap != null ? snap.Modifiers : Control.ModifierKeys | Held(Keys.ShiftKey, Keys.Shift) | Held(Keys.Menu, Keys.Alt);
             if (name.Equals("Shift", StringComparison.OrdinalIgnoreCase)) return (modifiers & Keys.Shift) != 0;
             if (name.Equals("Alt", StringComparison.OrdinalIgnoreCase)) return (modifiers & Keys.Alt) != 0;
             if (name.Equals("Ctrl", StringComparison.OrdinalIgnoreCase) || name.Equals("Control", StringComparison.OrdinalIgnoreCase)) return (modifiers & Keys.Control) != 0;
@@ -176,6 +176,11 @@ namespace Stubs
             if (!Enum.TryParse(name, true, out key)) return false;
             if (snap != null) return snap.Key == key;
             lock (down) return down.Contains(key);
+        }
+
+        static Keys Held(Keys key, Keys modifier)
+        {
+            lock (down) return down.Contains(key) ? modifier : Keys.None;
         }
 
         public static Item Get(Primitive name)
@@ -365,8 +370,10 @@ namespace Stubs
         }
 
         /// <summary>The topmost shape with events under the pointer, for a mouse button on the window.</summary>
-        public static void Pointer(string type)
+        public static void Pointer(string type, Point at)
         {
+            MouseX = at.X;
+            MouseY = at.Y;
             Item hit;
             lock (Sync) hit = Items.Values.Where(i => i.Control == null && i.Events && i.Contains(MouseX, MouseY)).OrderBy(i => i.Z).ThenBy(i => i.Order).LastOrDefault();
             if (hit != null) LitDev.LDShapes.Raise(hit.Name, type);
@@ -387,8 +394,8 @@ namespace Stubs
             var timer = new System.Windows.Forms.Timer { Interval = 20 };
             timer.Tick += (s, e) => Engine.Tick();
             timer.Start();
-            MouseDown += (s, e) => Engine.Pointer("MouseDown");
-            MouseUp += (s, e) => Engine.Pointer("MouseUp");
+            MouseDown += (s, e) => Engine.Pointer("MouseDown", e.Location);
+            MouseUp += (s, e) => Engine.Pointer("MouseUp", e.Location);
         }
 
         protected override void OnResize(EventArgs e)

@@ -119,6 +119,7 @@ namespace LitDev
             {
                 var item = Engine.Get(mediaPlayer);
                 item.W = item.H = 0;
+                Engine.Ui(() => player.Size = new Size(1, 1));
             }
             Redraw(player);
             Engine.Raise(OpenedHandler);

@@ -291,7 +291,7 @@ namespace LitDev
             var item = Engine.Get(textBoxName);
             var box = item == null ? null : item.Control as TextBox;
             bool on = readOnly;
-            if (box != null) Engine.Ui(() => box.ReadOnly = on);
+            if (box != null && box.ReadOnly != on) Engine.Ui(() => box.ReadOnly = on);
         }
     }
 

@@ -169,9 +169,9 @@ namespace Microsoft.SmallBasic.Library
         public static void SetText(Primitive shapeName, Primitive text)
         {
             var item = Engine.Get(shapeName);
-            if (item == null) return;
+            if (item == null || item.Text == text.ToString()) return;
             item.Text = text.ToString();
-            if (item.Control != null) Engine.Ui(() => item.Control.Text = item.Text);
+            if (item.Control != null) Engine.Ui(() => { item.Control.Text = item.Text; item.Control.Invalidate(); });
             else Engine.Measure(item);
             Engine.Dirty = true;
         }

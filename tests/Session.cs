@@ -33,6 +33,25 @@ sealed class Session : IDisposable
         return folder;
     }
 
+    /// <summary>A silent 8 kHz, 8-bit mono RIFF WAVE file of that many seconds.</summary>
+    public static void Wave(string path, double seconds)
+    {
+        int data = (int)(8000 * seconds);
+        using (var w = new BinaryWriter(File.Create(path)))
+        {
+            w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + data); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(8000); w.Write((short)1); w.Write((short)8);
+            w.Write(Encoding.ASCII.GetBytes("data")); w.Write(data); w.Write(Enumerable.Repeat((byte)128, data).ToArray());
+        }
+    }
+
+    /// <summary>Presses and releases the mouse at a point, holding Shift when asked.</summary>
+    public void Press(int x, int y, bool shift = false)
+    {
+        Run("xdotool", "windowfocus --sync " + Main + " mousemove " + x + " " + y + " sleep 0.2" + (shift ? " keydown shift" : "") +
+            " mousedown 1 sleep 0.3 mouseup 1 sleep 0.3" + (shift ? " keyup shift" : ""));
+    }
+
     public static string Run(string program, string arguments)
     {
         var p = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
@@ -50,6 +69,12 @@ sealed class Session : IDisposable
             if (value != null || DateTime.Now > end) return value;
             Thread.Sleep(100);
         }
+    }
+
+    /// <summary>Waits until the condition holds, and fails naming it.</summary>
+    public static void Expect(string what, Func<bool> condition, double seconds = 5)
+    {
+        Xunit.Assert.True(Until(() => condition() ? what : null, seconds) != null, "not seen: " + what);
     }
 
     /// <summary>This process's windows whose name matches, oldest first.</summary>
@@ -85,7 +110,7 @@ sealed class Session : IDisposable
         return dialog;
     }
 
-    public void Click(int x, int y) { Run("xdotool", "mousemove --sync " + x + " " + y + " click 1"); }
+    public void Click(int x, int y) { Run("xdotool", "mousemove " + x + " " + y + " sleep 0.2 click 1"); }
 
     public int Width { get { return Size(0); } }
     public int Height { get { return Size(1); } }

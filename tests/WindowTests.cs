@@ -28,7 +28,7 @@ public class WindowTests
         string folder = Pages("start");
         using (var s = new Session("-f=" + folder))
         {
-            Assert.NotNull(Session.Until(() => s.Width == 880 && s.Height == 400 ? "splash" : null, 10));
+            Session.Expect("splash", () => s.Width == 880 && s.Height == 400, 10);
             s.WaitTitle("Player 3.5 - One", 40);
         }
         using (var s = new Session("-? -f=" + folder + " -s=false"))
@@ -86,7 +86,7 @@ public class WindowTests
         using (var s = new Session("-f=" + Pages("pages") + " nosplash"))
         {
             s.WaitTitle("Player 3.5 - One");
-            Assert.NotNull(Session.Until(() => s.Pixel(110, 110) == Green ? "shown" : null, 5));
+            Session.Expect("shown", () => s.Pixel(110, 110) == Green, 5);
             Assert.Equal("#ADD8E6", s.Pixel(600, 400));
             s.Key("Right");
             s.WaitTitle("Player 3.5 - Two");
@@ -100,7 +100,7 @@ public class WindowTests
         string folder = Pages("legacy");
         File.WriteAllText(Path.Combine(folder, "p1.txt"), "1\nimgn:pic.png,100,100,tip;type:img;loc:50,60;anims:100,0,False;animh:100,0,False;\n");
         using (var s = new Session("-f=" + folder + " -l=true nosplash"))
-            Assert.NotNull(Session.Until(() => s.Pixel(100, 110) == Green ? "shown" : null, 20));
+            Session.Expect("shown", () => s.Pixel(100, 110) == Green, 20);
     }
 
     [Fact]
@@ -142,9 +142,9 @@ public class WindowTests
         {
             s.WaitTitle("Player 3.5 - One");
             s.Click((int)(s.Width / 90.0) + 20, s.Height - 20);
-            Assert.NotNull(Session.Until(() => s.Pixel(3, s.Height - 3) != Gray ? "hidden" : null, 10));
+            Session.Expect("hidden", () => s.Pixel(3, s.Height - 3) != Gray, 10);
             Session.Run("xdotool", "mousemove --sync 400 300");
-            Assert.NotNull(Session.Until(() => s.Pixel(3, s.Height - 3) == Gray ? "shown" : null, 5));
+            Session.Expect("shown", () => s.Pixel(3, s.Height - 3) == Gray, 5);
             s.Click((int)(s.Width / 90.0) + 20, s.Height - 20);
             Thread.Sleep(3000);
             Assert.Equal(Gray, s.Pixel(3, s.Height - 3));
@@ -152,7 +152,7 @@ public class WindowTests
         using (var s = new Session("-f=" + folder + " -t=false -td=30 nosplash"))
         {
             s.WaitTitle("Player 3.5 - One");
-            Assert.NotNull(Session.Until(() => s.Pixel(3, s.Height - 3) != Gray ? "hidden" : null, 10));
+            Session.Expect("hidden", () => s.Pixel(3, s.Height - 3) != Gray, 10);
         }
     }
 
@@ -172,7 +172,7 @@ public class WindowTests
             s.Key("Left");
             s.WaitTitle("Player 3.5 - One");
             s.Key("shift+F4");
-            Assert.NotNull(Session.Until(() => s.Width == 880 ? "splash" : null, 10));
+            Session.Expect("splash", () => s.Width == 880, 10);
         }
     }
 
@@ -202,11 +202,11 @@ public class WindowTests
             Thread.Sleep(1000);
             Assert.NotEqual(Green, s.Pixel(110, 110));
             s.Key("shift+F3");
-            Assert.NotNull(Session.Until(() => s.Pixel(110, 110) == Green ? "opaque" : null, 5));
+            Session.Expect("opaque", () => s.Pixel(110, 110) == Green, 5);
             s.Click((int)(73 * s.Width / 90.0) + 20, s.Height - 20);
             Assert.NotNull(s.Answer("Return"));
             Session.Run("xdotool", "windowsize --sync " + s.Main + " 700 500");
-            Assert.NotNull(Session.Until(() => s.Pixel(3, 497) == Gray ? "laid out" : null, 5));
+            Session.Expect("laid out", () => s.Pixel(3, 497) == Gray, 5);
         }
     }
 }
