@@ -123,7 +123,8 @@ namespace FC
     {
         public static void SetText(Primitive text)
         {
-            Engine.Ui(() => Clipboard.SetText(text.ToString()));
+            string value = text.ToString();
+            Engine.Ui(() => { if (value == "") Clipboard.Clear(); else Clipboard.SetText(value); });
         }
     }
 

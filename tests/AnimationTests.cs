@@ -11,8 +11,7 @@ public class AnimationTests
         string folder = Session.Folder("hide",
             "1\ntype:text;data:Slides,Red,Arial,20;location:300,100;show_animation:100,3,False;hide_animation:100,7,False;\n" +
             "type:text;data:Drops,Blue,Arial,20;location:300,200;show_animation:100,1,False;hide_animation:100,0,False;\n");
-        foreach (var name in new[] { "txt", "img", "object" }) Player.Set(name, "");
-        Player.Set("enablelegacy", "False");
+        Player.Reset();
         Player.Set("filestoload", SBFile.GetFiles(folder));
         Player.Call("load");
         Player.Call("loadpages");

@@ -19,6 +19,7 @@ public class LoadTests
         System.IO.File.WriteAllText(Path.Combine(folder, "b.txt"),
             "2\nimgn:pic.png,5,6,tip/;s;loc:1,2;anims:100,3,False;\n");
 
+        Player.Reset();
         Player.Set("filestoload", SBFile.GetFiles(folder));
         Player.Call("load");
 

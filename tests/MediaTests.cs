@@ -36,8 +36,7 @@ public class MediaTests
     public void SoundPlaysWithItsPageLoopsAndStopsWhenLeft()
     {
         string folder = Media("sound", "type:sound;data:clip.wav,True;");
-        foreach (var name in new[] { "txt", "img", "object", "sounds", "media", "mediaplayerstats" }) Player.Set(name, "");
-        Player.Set("enablelegacy", "False");
+        Player.Reset();
         var ended = (SmallBasicCallback)Delegate.CreateDelegate(typeof(SmallBasicCallback),
             Type.GetType("_SmallBasicProgram, Player").GetMethod("onaudiocomp", BindingFlags.Static | BindingFlags.NonPublic));
         LDControls.MediaPlayerEnded += ended;
@@ -88,7 +87,7 @@ public class MediaTests
         using (var s = new Session("-f=" + Media("bar", Video("long.wav", 300, 100, "False,False,True")) + " nosplash"))
         {
             s.WaitTitle("Player 3.5 - Media");
-            Session.Run("xdotool", "mousemove --sync 400 200");
+            Session.Run("xdotool", "mousemove 400 200");
             Session.Expect("bar", () => s.Pixel(302, 338) == Gray, 5);
             s.Press(400, 200);
             Session.Expect("music picture", () => s.Pixel(340, 240) == Orange, 5);
@@ -100,7 +99,7 @@ public class MediaTests
             s.Click(325, 320);
             Session.Expect("playing", () => s.Pixel(340, 240) == Orange, 5);
             Session.Expect("ended", () => s.Pixel(340, 240) != Orange, 5);
-            Session.Run("xdotool", "mousemove --sync 1000 500");
+            Session.Run("xdotool", "mousemove 1000 500");
             Session.Expect("bar hidden", () => s.Pixel(302, 338) != Gray, 5);
         }
     }
@@ -113,7 +112,7 @@ public class MediaTests
         using (var s = new Session("-f=" + folder + " nosplash"))
         {
             s.WaitTitle("Player 3.5 - Media");
-            Assert.Equal(Orange, s.Pixel(340, 240));
+            Session.Expect("music pictures", () => s.Pixel(340, 240) == Orange);
             Thread.Sleep(3500);
             Assert.NotEqual(Orange, s.Pixel(340, 240));
             Assert.Equal(Orange, s.Pixel(740, 240));

@@ -20,6 +20,13 @@ static class Player
         type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
     }
 
+    /// <summary>Empties what load() and loadpages() fill, so each test starts from its own data.</summary>
+    public static void Reset()
+    {
+        foreach (var name in new[] { "txt", "img", "object", "sounds", "media", "mediaplayerstats" }) Set(name, "");
+        Set("enablelegacy", "False");
+    }
+
     public static void Call(string subroutine)
     {
         type.GetMethod(subroutine, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);

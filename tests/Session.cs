@@ -12,15 +12,19 @@ sealed class Session : IDisposable
 {
     readonly Process process;
     readonly StringBuilder output = new StringBuilder();
+    readonly string[] before = Run("xdotool", "search --name .").Split('\n');
     public string Main { get; private set; }
 
     public Session(string arguments)
     {
         string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Player.exe");
-        process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+        process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
         process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+        process.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine("stderr: " + e.Data); };
         process.BeginOutputReadLine();
+        process.BeginErrorReadLine();
         Main = Until(() => Windows("^Player 3\\.5").FirstOrDefault(), 40);
+        Xunit.Assert.True(Main != null, "no window: " + Output);
     }
 
     /// <summary>A folder of page files, one per text.</summary>
@@ -48,16 +52,16 @@ sealed class Session : IDisposable
     /// <summary>Presses and releases the mouse at a point, holding Shift when asked.</summary>
     public void Press(int x, int y, bool shift = false)
     {
-        Run("xdotool", "windowfocus --sync " + Main + " mousemove " + x + " " + y + " sleep 0.2" + (shift ? " keydown shift" : "") +
+        Run("xdotool", "windowfocus " + Main + " sleep 0.2 mousemove " + x + " " + y + " sleep 0.2" + (shift ? " keydown shift" : "") +
             " mousedown 1 sleep 0.3 mouseup 1 sleep 0.3" + (shift ? " keyup shift" : ""));
     }
 
     public static string Run(string program, string arguments)
     {
         var p = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-        string text = p.StandardOutput.ReadToEnd();
-        p.WaitForExit();
-        return text.Trim();
+        var text = p.StandardOutput.ReadToEndAsync();
+        if (!p.WaitForExit(20000)) p.Kill();
+        return text.Result.Trim();
     }
 
     public static T Until<T>(Func<T> probe, double seconds) where T : class
@@ -77,27 +81,34 @@ sealed class Session : IDisposable
         Xunit.Assert.True(Until(() => condition() ? what : null, seconds) != null, "not seen: " + what);
     }
 
-    /// <summary>This process's windows whose name matches, oldest first.</summary>
+    /// <summary>The windows opened since this session started whose name matches, oldest first.</summary>
     public string[] Windows(string name)
     {
-        return Run("xdotool", "search --pid " + process.Id + " --name \"" + name + "\"").Split('\n')
+        return Run("xdotool", "search --name \"" + name + "\"").Split('\n').Except(before)
             .Where(w => w != "" && Regex.IsMatch(Run("xdotool", "getwindowname " + w), name)).OrderBy(w => long.Parse(w)).ToArray();
     }
 
     public string Title { get { return Run("xdotool", "getwindowname " + Main); } }
     public string Output { get { lock (output) return output.ToString(); } }
-    public bool Exited(double seconds) { return process.WaitForExit((int)(seconds * 1000)); }
+    /// <summary>Whether the program ended; once it has, its window is gone too, so a later session cannot take its id.</summary>
+    public bool Exited(double seconds)
+    {
+        if (!process.WaitForExit((int)(seconds * 1000))) return false;
+        Until(() => Main == null || Run("xdotool", "getwindowname " + Main) == "" ? "gone" : null, 10);
+        return true;
+    }
 
     /// <summary>Waits until the window has this title, and fails with the title it has.</summary>
     public void WaitTitle(string title, double seconds = 20)
     {
-        Xunit.Assert.Equal(title, Until(() => Title == title ? title : null, seconds) ?? Title);
+        if (Until(() => Title == title ? title : null, seconds) == null)
+            Xunit.Assert.True(false, "title '" + Title + "' of " + Main + " among " + string.Join(",", Windows(".")) + ", output: " + Output.Substring(Math.Max(0, Output.Length - 2000)));
     }
 
     /// <summary>Presses keys ("F7", "shift+F4") in the main window.</summary>
     public void Key(params string[] keys)
     {
-        Run("xdotool", "windowfocus --sync " + Main + " key --delay 100 " + string.Join(" ", keys));
+        Run("xdotool", "windowfocus " + Main + " sleep 0.2 key --delay 100 " + string.Join(" ", keys));
     }
 
     /// <summary>Answers the newest dialog with keys ("Return" for the first button, "Tab Return" for the second).</summary>
@@ -106,7 +117,7 @@ sealed class Session : IDisposable
         string dialog = Until(() => Windows("^Player 3\\.5").Skip(1).LastOrDefault(), 20);
         if (dialog == null) return null;
         Thread.Sleep(500);
-        Run("xdotool", "windowfocus --sync " + dialog + " key --delay 100 " + keys);
+        Run("xdotool", "windowfocus " + dialog + " sleep 0.2 key --delay 100 " + keys);
         return dialog;
     }
 
@@ -154,5 +165,6 @@ sealed class Session : IDisposable
     public void Dispose()
     {
         if (!process.HasExited) process.Kill();
+        Exited(10);
     }
 }

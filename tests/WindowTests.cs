@@ -61,7 +61,7 @@ public class WindowTests
         {
             string open = Session.Until(() => s.Windows("^Open$").Length > 0 ? s.Windows("^Open$")[0] : null, 20);
             Thread.Sleep(1000);
-            Session.Run("xdotool", "windowfocus --sync " + open + " type --delay 20 " + archive);
+            Session.Run("xdotool", "windowfocus " + open + " sleep 0.2 type --delay 20 " + archive);
             Session.Run("xdotool", "key Return");
             s.WaitTitle("Player 3.5 - One");
         }
@@ -74,7 +74,7 @@ public class WindowTests
         {
             string open = Session.Until(() => s.Windows("^Open$").Length > 0 ? s.Windows("^Open$")[0] : null, 20);
             Thread.Sleep(1000);
-            Session.Run("xdotool", "windowfocus --sync " + open + " key Escape");
+            Session.Run("xdotool", "windowfocus " + open + " sleep 0.2 key Escape");
             Assert.NotNull(s.Answer("Return"));
             Assert.True(s.Exited(10));
         }
@@ -143,7 +143,7 @@ public class WindowTests
             s.WaitTitle("Player 3.5 - One");
             s.Click((int)(s.Width / 90.0) + 20, s.Height - 20);
             Session.Expect("hidden", () => s.Pixel(3, s.Height - 3) != Gray, 10);
-            Session.Run("xdotool", "mousemove --sync 400 300");
+            Session.Run("xdotool", "mousemove 400 300");
             Session.Expect("shown", () => s.Pixel(3, s.Height - 3) == Gray, 5);
             s.Click((int)(s.Width / 90.0) + 20, s.Height - 20);
             Thread.Sleep(3000);
@@ -205,7 +205,7 @@ public class WindowTests
             Session.Expect("opaque", () => s.Pixel(110, 110) == Green, 5);
             s.Click((int)(73 * s.Width / 90.0) + 20, s.Height - 20);
             Assert.NotNull(s.Answer("Return"));
-            Session.Run("xdotool", "windowsize --sync " + s.Main + " 700 500");
+            Session.Run("xdotool", "windowsize " + s.Main + " 700 500");
             Session.Expect("laid out", () => s.Pixel(3, 497) == Gray, 5);
         }
     }
