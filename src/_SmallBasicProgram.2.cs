@@ -417,6 +417,7 @@ internal sealed partial class _SmallBasicProgram
             // they stay alive for the program's lifetime.
             if (FCExtensions.AsyncIsRunning(othread) != "True")
             {
+                othread = 0;
                 while (othread < 1)
                 {
                     othread = FCExtensions.AsyncCall("Opacity");
@@ -425,6 +426,7 @@ internal sealed partial class _SmallBasicProgram
             }
             if (FCExtensions.AsyncIsRunning(ethread) != "True")
             {
+                ethread = 0;
                 while (ethread < 1)
                 {
                     ethread = FCExtensions.AsyncCall("execsub");

@@ -173,6 +173,10 @@ public class WindowTests
             s.WaitTitle("Player 3.5 - One");
             s.Key("shift+F4");
             Session.Expect("splash", () => s.Width == 880, 10);
+            // The splash stops every worker; the main loop starts them again, so keys still turn pages.
+            Session.Expect("splash over", () => s.Width != 880, 15);
+            s.Key("Right");
+            s.WaitTitle("Player 3.5 - Two");
         }
     }
 
