@@ -189,7 +189,7 @@ namespace Microsoft.SmallBasic.Library
             string name = null;
             name = Engine.AddControl("Button", () =>
             {
-                var button = new Button { Text = caption.ToString(), AutoSize = true };
+                var button = new Button { Text = caption.ToString(), AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink };
                 button.Click += (s, e) => Engine.Raise(ClickHandler, Keys.None, () => lastClicked = name);
                 return button;
             }, left, top);
