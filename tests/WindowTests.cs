@@ -138,10 +138,16 @@ public class WindowTests
     public void UnlockedToolbarHidesAndComesBackOnMouseMove()
     {
         string folder = Pages("toolbar");
-        using (var s = new Session("-f=" + folder + " -td=30 nosplash"))
+        using (var s = new Session("-f=" + folder + " nosplash"))
         {
             s.WaitTitle("Player 3.5 - One");
-            s.Click((int)(s.Width / 90.0) + 20, s.Height - 20);
+            int lockX = (int)(s.Width / 90.0) + 20;
+            Session.Run("xdotool", "windowfocus " + s.Main + " sleep 0.2 mousemove " + lockX + " " + (s.Height - 25) + " sleep 0.2 mousemove " + (lockX + 2) + " " + (s.Height - 20));
+            Session.Expect("tooltip to unlock", () => s.Windows("^Unlock Toolbar$").Length > 0);
+            Thread.Sleep(1000);
+            s.Click(lockX, s.Height - 20);
+            Session.Run("xdotool", "sleep 0.5 mousemove 400 300 sleep 0.5 mousemove " + lockX + " " + (s.Height - 25) + " sleep 0.2 mousemove " + (lockX + 2) + " " + (s.Height - 20));
+            Session.Expect("tooltip to lock", () => s.Windows("^Lock Toolbar$").Length > 0);
             Session.Expect("hidden", () => s.Pixel(3, s.Height - 3) != Gray, 10);
             Session.Run("xdotool", "mousemove 400 300");
             Session.Expect("shown", () => s.Pixel(3, s.Height - 3) == Gray, 5);
