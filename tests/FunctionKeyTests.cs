@@ -36,8 +36,16 @@ public class FunctionKeyTests
         }
         finally
         {
-            Session.Run("pkill", "-f " + folder);
+            Kill(folder, title);
         }
+    }
+
+    /// <summary>Ends a restarted program and waits until its window is gone, so a later session cannot take its ids.</summary>
+    static void Kill(string commandLine, string window)
+    {
+        Session.Run("pkill", "-f \"" + commandLine + "\"");
+        Session.Until(() => Session.Run("xdotool", "search --name \"^" + window + "$\"") == "" ? "gone" : null, 10);
+        Thread.Sleep(500);
     }
 
     [Fact]
@@ -146,7 +154,7 @@ public class FunctionKeyTests
         }
         finally
         {
-            Session.Run("pkill", "-f \"Player.exe nosplash\"");
+            Kill("Player.exe nosplash", "Open");
         }
     }
 

@@ -90,11 +90,12 @@ sealed class Session : IDisposable
 
     public string Title { get { return Run("xdotool", "getwindowname " + Main); } }
     public string Output { get { lock (output) return output.ToString(); } }
-    /// <summary>Whether the program ended; once it has, its window is gone too, so a later session cannot take its id.</summary>
+    /// <summary>Whether the program ended; once it has, its windows are gone too, so a later session cannot take their ids.</summary>
     public bool Exited(double seconds)
     {
         if (!process.WaitForExit((int)(seconds * 1000))) return false;
-        Until(() => Main == null || Run("xdotool", "getwindowname " + Main) == "" ? "gone" : null, 10);
+        var left = Windows(".");
+        Until(() => left.All(w => Run("xdotool", "getwindowname " + w) == "") ? "gone" : null, 10);
         return true;
     }
 

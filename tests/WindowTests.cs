@@ -68,16 +68,20 @@ public class WindowTests
     }
 
     [Fact]
-    public void CancellingTheOpenDialogEndsTheProgram()
+    public void CancellingTheOpenDialogOrChoosingAnEmptyFileEndsTheProgram()
     {
-        using (var s = new Session("nosplash"))
-        {
-            string open = Session.Until(() => s.Windows("^Open$").Length > 0 ? s.Windows("^Open$")[0] : null, 20);
-            Thread.Sleep(1000);
-            Session.Run("xdotool", "windowfocus " + open + " sleep 0.2 key Escape");
-            Assert.NotNull(s.Answer("Return"));
-            Assert.True(s.Exited(10));
-        }
+        string empty = Path.Combine(Path.GetTempPath(), "player-test-empty.ply");
+        File.WriteAllText(empty, "");
+        foreach (var typed in new[] { "", empty })
+            using (var s = new Session("nosplash"))
+            {
+                string open = Session.Until(() => s.Windows("^Open$").Length > 0 ? s.Windows("^Open$")[0] : null, 20);
+                Thread.Sleep(1000);
+                if (typed != "") Session.Run("xdotool", "windowfocus " + open + " sleep 0.2 type --delay 20 " + typed);
+                Session.Run("xdotool", "windowfocus " + open + " sleep 0.2 key " + (typed == "" ? "Escape" : "Return"));
+                Assert.NotNull(s.Answer("Return"));
+                Assert.True(s.Exited(10));
+            }
     }
 
     [Fact]
