@@ -17,11 +17,12 @@ namespace FC
     {
         static readonly Dictionary<int, Thread> threads = new Dictionary<int, Thread>();
         static int last;
+        static Type program;
 
         /// <summary>The program's subroutine of that name, matched without regard to case.</summary>
         internal static MethodInfo Subroutine(string name)
         {
-            var program = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("_SmallBasicProgram")).FirstOrDefault(t => t != null);
+            if (program == null) program = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("_SmallBasicProgram")).FirstOrDefault(t => t != null);
             return program == null ? null : program.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
                 .FirstOrDefault(m => m.GetParameters().Length == 0 && m.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
         }

@@ -114,7 +114,7 @@ namespace LitDev
         public static Primitive IsNumber(Primitive value)
         {
             decimal d;
-            return decimal.TryParse(value.ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d);
+            return value.TryNumber(out d);
         }
 
         public static Primitive KeyDown(Primitive key) { return Engine.IsDown(key.ToString()); }

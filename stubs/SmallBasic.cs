@@ -50,14 +50,14 @@ namespace Microsoft.SmallBasic.Library
 
         bool IsEmpty { get { return items == null ? string.IsNullOrEmpty(text) : items.Count == 0; } }
 
-        bool TryNumber(out decimal value)
+        internal bool TryNumber(out decimal value)
         {
             value = 0;
             return items == null && !string.IsNullOrEmpty(text) &&
                 decimal.TryParse(text, NumberStyles.Float, Inv, out value);
         }
 
-        decimal Number { get { decimal d; TryNumber(out d); return d; } }
+        internal decimal Number { get { decimal d; TryNumber(out d); return d; } }
 
         public override string ToString()
         {
@@ -172,7 +172,7 @@ namespace Microsoft.SmallBasic.Library
     {
         public static Primitive Append(Primitive text1, Primitive text2) { return text1.ToString() + text2.ToString(); }
         public static Primitive ConvertToLowerCase(Primitive text) { return text.ToString().ToLowerInvariant(); }
-        public static Primitive GetCharacter(Primitive code) { return ((char)(int)(double)Math.Number(code)).ToString(); }
+        public static Primitive GetCharacter(Primitive code) { return ((char)(int)Math.Number(code)).ToString(); }
         public static Primitive GetLength(Primitive text) { return text.ToString().Length; }
         public static Primitive IsSubText(Primitive text, Primitive subText) { return text.ToString().Contains(subText.ToString()); }
         public static Primitive StartsWith(Primitive text, Primitive subText) { return text.ToString().StartsWith(subText.ToString(), StringComparison.Ordinal); }
@@ -203,8 +203,7 @@ namespace Microsoft.SmallBasic.Library
     {
         internal static decimal Number(Primitive value)
         {
-            decimal d;
-            return decimal.TryParse(value.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0;
+            return value.Number;
         }
 
         public static Primitive Round(Primitive number) { return decimal.Round(Number(number), MidpointRounding.AwayFromZero); }
