@@ -1002,19 +1002,22 @@ internal sealed partial class _SmallBasicProgram
                     if (LDQueue.GetCount("MEDIAL" + pagenum) > 0d)
                     {
                         // The MEDIAL queue is rotated once through, so its entries survive the
-                        // scan.
+                        // scan. An item that no entry matches is stopped at the last entry, which
+                        // is out of the queue while it is looked at.
+                        medialfound = "False";
                         for (i100 = new Primitive(1); i100 <= LDQueue.GetCount("MEDIAL" + pagenum); i100 = i100 + new Primitive(1))
                         {
                             ctmpaudioreg2 = LDQueue.Dequeue("MEDIAL" + pagenum);
                             if (Primitive.op_And(ctmpaudioreg2 == ctmpaudioreg3, Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "stopped") != "True"))
                             {
+                                medialfound = "True";
                                 LDControls.MediaPlayerStop(ctmpaudioreg3);
                                 // A short pause between stop and play gives the player time to
                                 // rewind before it plays again.
                                 Program.Delay(10d);
                                 LDControls.MediaPlayerPlay(ctmpaudioreg3);
                             }
-                            else if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "stopped") != "True")
+                            else if (Primitive.op_And(Primitive.op_And(medialfound != "True", i100 > LDQueue.GetCount("MEDIAL" + pagenum)), Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "stopped") != "True"))
                             {
                                 LDControls.MediaPlayerStop(ctmpaudioreg3);
                                 Shapes.ShowShape(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "ph"));

@@ -52,6 +52,7 @@ internal sealed partial class _SmallBasicProgram
     private static Microsoft.SmallBasic.Library.Primitive lmx;
     private static Microsoft.SmallBasic.Library.Primitive disablenextandback;
     private static Microsoft.SmallBasic.Library.Primitive mediaplayerstats;
+    private static Microsoft.SmallBasic.Library.Primitive medialfound;
     private static Microsoft.SmallBasic.Library.Primitive clkobj;
     private static Microsoft.SmallBasic.Library.Primitive clkobjmin;
     private static Microsoft.SmallBasic.Library.Primitive clkobjmon;

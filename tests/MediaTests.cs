@@ -107,7 +107,7 @@ public class MediaTests
     [Fact]
     public void AutoplayStartsClipsAndOnlyLoopingOnesStartAgain()
     {
-        string folder = Media("autoplay", Video("clip.wav", 300, 100, "True,False,False"), Video("long.wav", 700, 100, "True,False,False"),
+        string folder = Media("autoplay", Video("clip.wav", 300, 100, "True,False,False"), Video("long.wav", 700, 100, "True,True,False"),
             Video("clip.wav", 300, 400, "True,True,False"));
         using (var s = new Session("-f=" + folder + " nosplash"))
         {
