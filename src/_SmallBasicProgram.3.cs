@@ -68,7 +68,7 @@ internal sealed partial class _SmallBasicProgram
 						{
 							if (!Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(Microsoft.SmallBasic.Library.Text.ConvertToLowerCase(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(txt, pagenum), ("line" + i)), "run"), "3")) == "true"))
 							{
-								McSherry.SmallBasic.ESL.Wrapper.ESLCurrentProcess.Restart(("-f=" + (datatoloadpath + (" -p=" + Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(txt, pagenum), ("line" + i)), "run"), "3") + (" nosplash -l=" + enablelegacy)))));
+								McSherry.SmallBasic.ESL.Wrapper.ESLCurrentProcess.Restart(("\"-f=" + (datatoloadpath + ("\" -p=" + Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(txt, pagenum), ("line" + i)), "run"), "3") + (" nosplash -l=" + enablelegacy)))));
 								unloadpage();
 								FC.FCExtensions.AsyncStopAll();
 								Microsoft.SmallBasic.Library.Program.Delay((Microsoft.SmallBasic.Library.Primitive)500.0);
@@ -87,7 +87,7 @@ internal sealed partial class _SmallBasicProgram
 						{
 							if (!Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(Microsoft.SmallBasic.Library.Text.ConvertToLowerCase(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(txt, pagenum), ("line" + i)), "data"), "3")) == "true"))
 							{
-								McSherry.SmallBasic.ESL.Wrapper.ESLCurrentProcess.Restart(("-f=" + (datatoloadpath + (" -p=" + Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(txt, pagenum), ("line" + i)), "data"), "3") + (" nosplash -l=" + enablelegacy)))));
+								McSherry.SmallBasic.ESL.Wrapper.ESLCurrentProcess.Restart(("\"-f=" + (datatoloadpath + ("\" -p=" + Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(txt, pagenum), ("line" + i)), "data"), "3") + (" nosplash -l=" + enablelegacy)))));
 								unloadpage();
 								FC.FCExtensions.AsyncStopAll();
 								Microsoft.SmallBasic.Library.Program.Delay((Microsoft.SmallBasic.Library.Primitive)500.0);

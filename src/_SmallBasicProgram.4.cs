@@ -318,10 +318,11 @@ LDQueue.Enqueue("AUDIOC", LDControls.LastMediaPlayer);
 
 internal static void restart() {
 FC.FCExtensions.AsyncStopAll();
-// The relaunch keeps the data file and current page; restartselect leaves them out.
-McSherry.SmallBasic.ESL.Wrapper.ESLCurrentProcess.Restart("-f=" 
+// The relaunch keeps the data file and current page; restartselect leaves them out. The path is
+// quoted, so one with spaces stays one argument.
+McSherry.SmallBasic.ESL.Wrapper.ESLCurrentProcess.Restart("\"-f=" 
 + datatoloadpath 
-+ " -p=" 
++ "\" -p=" 
 + pagenum 
 + " nosplash -l=" 
 + enablelegacy);

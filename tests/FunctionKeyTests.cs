@@ -131,20 +131,20 @@ public class FunctionKeyTests
     [Fact]
     public void F5RestartsOnTheSamePageAndF9AsksForData()
     {
-        string folder = Pages("f5");
-        var s = new Session("-f=" + folder + " nosplash");
+        string folder = Pages("f 5");
+        var s = new Session("\"-f=" + folder + "\" nosplash");
         s.WaitTitle("Player 3.5 - One");
         s.Key("Right");
         s.WaitTitle("Player 3.5 - Two");
         s.Key("F5");
         ExpectRestart(s, folder, "Player 3.5 - Two");
 
-        s = new Session("-f=" + folder + " nosplash");
+        s = new Session("\"-f=" + folder + "\" nosplash");
         s.WaitTitle("Player 3.5 - One");
         s.Click((int)(67 * s.Width / 90.0) + 20, s.Height - 20);
         ExpectRestart(s, folder, "Player 3.5 - One");
 
-        s = new Session("-f=" + folder + " nosplash");
+        s = new Session("\"-f=" + folder + "\" nosplash");
         s.WaitTitle("Player 3.5 - One");
         s.Key("shift+F9");
         try
