@@ -141,6 +141,13 @@ sealed class Session : IDisposable
         return hash < 0 ? "" : line.Substring(hash, 7);
     }
 
+    /// <summary>The colours of one row of the screen, from x = 0 to 879, as "#RRGGBB".</summary>
+    public string[] Row(int y)
+    {
+        return Run("import", "-window root -crop 880x1+0+" + y + " -depth 8 txt:-").Split('\n').Skip(1)
+            .Select(l => l.Substring(l.IndexOf('#'), 7)).ToArray();
+    }
+
     [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
     [DllImport("libX11.so.6")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
     [DllImport("libX11.so.6")] static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, long[] xevent);

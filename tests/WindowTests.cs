@@ -1,6 +1,8 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Threading;
 using Xunit;
 
@@ -29,6 +31,13 @@ public class WindowTests
         using (var s = new Session("-f=" + folder))
         {
             Session.Expect("splash", () => s.Width == 880 && s.Height == 400, 10);
+            // Each faded letter keeps its own fade: "r" still shows well behind "B" on their way to x = 600.
+            Session.Expect("letters fading on the way", () =>
+            {
+                var blue = s.Row(320).Select(c => Convert.ToInt32(c.Substring(5, 2), 16) > Convert.ToInt32(c.Substring(1, 2), 16) + 40).ToList();
+                int b = blue.IndexOf(true);
+                return b >= 300 && blue.Skip(b + 40).Take(660 - b - 40).Contains(true);
+            }, 10);
             s.WaitTitle("Player 3.5 - One", 40);
         }
         using (var s = new Session("-? -f=" + folder + " -s=false"))
