@@ -230,9 +230,9 @@ internal sealed partial class _SmallBasicProgram
                 }
                 if (Primitive.op_Or(Text.IsSubText(carg, "?"), Text.IsSubText(carg, "help")))
                 {
-                    // Only very short arguments such as "-?" or "help" show the help text. Longer
+                    // Only very short arguments such as "-?" or "-help" show the help text. Longer
                     // ones that contain the word are skipped.
-                    if (Text.GetLength(carg) < 5d)
+                    if (Text.GetLength(carg) < 6d)
                     {
                         LDSound.Beep();
                         GraphicsWindow.ShowMessage(@"Command Line Info: " + ESLText.CRLF + "The data to load: -f=%file/folder%,-folder=%folder%,-file=%file%" + ESLText.CRLF + "Run as legacy: -l=%true/false%, -legacy=%true/false%, -enablelegacy=%true/false%" + ESLText.CRLF + "The page to start on: -p=%page%, -page=%page%, -pagetoload=%page%" + ESLText.CRLF + "Show/Hide the splash screen: -s=%true/false%, -splash=%true/false%, -nosplash" + ESLText.CRLF + "Lock the toolbar: -t=%true/false%, -locktoolbar=%true/false%" + ESLText.CRLF + "Toolbar Show Delay: -td=%number[time in milliseconds]%, -toolbardelay=%number[time in milliseconds]%" + ESLText.CRLF + "Display this command-line help message: -?, -help.", GraphicsWindow.Title);

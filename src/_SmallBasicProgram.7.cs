@@ -90,8 +90,7 @@ internal sealed partial class _SmallBasicProgram {
                     if (Primitive.ConvertToBoolean(enablelegacy)) {
                         if ((Primitive.ConvertToBoolean(Primitive.op_Or(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, Primitive.GetArrayValue(txtarrind, i2)), ("line" + i)), "type"), "1") == "tit", Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, Primitive.GetArrayValue(txtarrind, i2)), ("line" + i)), "type"), "1") == "title") ))) {
                             // The current brush colour is saved here before the title colours are
-                            // applied. The text branches below restore from this same obrush, so
-                            // they reuse whatever value was last saved into it.
+                            // applied. The text branches below save it into obrush the same way.
                             obrush = GraphicsWindow.BrushColor;
                             GraphicsWindow.BrushColor = Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, Primitive.GetArrayValue(txtarrind, i2)), ("line" + i)), "text"), "2");
                             GraphicsWindow.PenColor = Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, Primitive.GetArrayValue(txtarrind, i2)), ("line" + i)), "text"), "2");
@@ -119,6 +118,7 @@ internal sealed partial class _SmallBasicProgram {
                             Shapes.HideShape(Primitive.GetArrayValue(Primitive.GetArrayValue(@object, Primitive.GetArrayValue(txtarrind, i2)), i));
                         }
                         if ((Primitive.ConvertToBoolean(Primitive.op_Or(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, Primitive.GetArrayValue(txtarrind, i2)), ("line" + i)), "type"), "1") == "txt", Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, Primitive.GetArrayValue(txtarrind, i2)), ("line" + i)), "type"), "1") == "text") ))) {
+                            obrush = GraphicsWindow.BrushColor;
                             GraphicsWindow.BrushColor = Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, Primitive.GetArrayValue(txtarrind, i2)), ("line" + i)), "text"), "2");
                             GraphicsWindow.PenColor = Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, Primitive.GetArrayValue(txtarrind, i2)), ("line" + i)), "text"), "2");
                             // Font size for legacy body text is fixed at 12.
@@ -136,6 +136,7 @@ internal sealed partial class _SmallBasicProgram {
                             Shapes.HideShape(Primitive.GetArrayValue(Primitive.GetArrayValue(@object, Primitive.GetArrayValue(txtarrind, i2)), i));
                         }
                     } else if ((Primitive.ConvertToBoolean(Primitive.op_Or(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, Primitive.GetArrayValue(txtarrind, i2)), ("line" + i)), "type"), "1") == "txt", Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, Primitive.GetArrayValue(txtarrind, i2)), ("line" + i)), "type"), "1") == "text") ))) {
+                        obrush = GraphicsWindow.BrushColor;
                         GraphicsWindow.BrushColor = Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, Primitive.GetArrayValue(txtarrind, i2)), ("line" + i)), "data"), "2");
                         GraphicsWindow.PenColor = Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, Primitive.GetArrayValue(txtarrind, i2)), ("line" + i)), "data"), "2");
                         // An empty size slot falls back to 18 point.

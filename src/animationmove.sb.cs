@@ -53,11 +53,11 @@ internal sealed partial class _SmallBasicProgram
     while ((Primitive)((Primitive)"True")) // While
     {
       // Moves all pending requests into the working queue before processing, so new fades join the
-      // rotation on the next pass.
+      // rotation on the next pass. Item 5 keeps the counter at joining, where the fade's clock starts.
       while ((Primitive)((LDQueue.GetCount((Primitive)"QANIMQ") > (Primitive)0))) // While
       {
         canim = LDQueue.Dequeue((Primitive)"QANIMQ");
-        LDQueue.Enqueue((Primitive)"QANIM", canim);
+        LDQueue.Enqueue((Primitive)"QANIM", Primitive.SetArrayValue(opagealive, canim, (Primitive)5));
         opacityrunning = (Primitive)"True";
       }
 
@@ -70,14 +70,14 @@ internal sealed partial class _SmallBasicProgram
         canimln = canim[(Primitive)4];
         if ((Primitive)(canimsh)) // If
         {
-          // Fade-in: opacity is opagealive as a percent of canimdur, e.g. 30 of 60 gives 50; with
-          // no upper cap it can pass 100 before the item leaves the queue.
-          canimln = ((opagealive / canimdur) * (Primitive)100);
+          // Fade-in: opacity is the counter's advance since joining as a percent of canimdur, e.g.
+          // 30 of 60 gives 50; with no upper cap it can pass 100 before the item leaves the queue.
+          canimln = (((opagealive - canim[(Primitive)5]) / canimdur) * (Primitive)100);
           Shapes.SetOpacity(canimobj, canimln);
         }
         else // Else
         {
-          canimln = ((Primitive)100 - ((opagealive / canimdur) * (Primitive)100));
+          canimln = ((Primitive)100 - (((opagealive - canim[(Primitive)5]) / canimdur) * (Primitive)100));
           Shapes.SetOpacity(canimobj, canimln);
         }
         
@@ -103,8 +103,7 @@ internal sealed partial class _SmallBasicProgram
       }
       else // Else
       {
-        // The counter resets only once QANIM is empty, so a new fade gets a fresh clock only after
-        // all running fades have finished.
+        // The counter resets only once QANIM is empty; each fade counts from its own start.
         opagealive = (Primitive)0;
         opacityrunning = (Primitive)"False";
       }
