@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.SmallBasic.Library;
@@ -329,10 +330,29 @@ namespace Stubs
             }
         }
 
+        [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11.so.6")] static extern IntPtr XDefaultRootWindow(IntPtr display);
+        [DllImport("libX11.so.6")] static extern bool XQueryPointer(IntPtr display, IntPtr window, out IntPtr root, out IntPtr child, out int rootX, out int rootY, out int x, out int y, out uint mask);
+        static IntPtr display;
+
+        /// <summary>The pointer on the screen. Under Mono it is asked of the root window on a connection of
+        /// the UI thread's own: Mono's Cursor.Position grabs the X server and never ends when a window under
+        /// the pointer goes away meanwhile, which stops every X client.</summary>
+        static Point ScreenPointer()
+        {
+            if (Type.GetType("Mono.Runtime") == null) return Cursor.Position;
+            if (display == IntPtr.Zero) display = XOpenDisplay(IntPtr.Zero);
+            IntPtr root, child;
+            int x, y, windowX, windowY;
+            uint mask;
+            XQueryPointer(display, XDefaultRootWindow(display), out root, out child, out x, out y, out windowX, out windowY, out mask);
+            return new Point(x, y);
+        }
+
         /// <summary>Runs every 20 ms on the UI thread: pointer, animations, hovering and repainting.</summary>
         public static void Tick()
         {
-            var pointer = Form.PointToClient(Cursor.Position);
+            var pointer = Form.PointToClient(ScreenPointer());
             bool moved = pointer.X != MouseX || pointer.Y != MouseY;
             MouseX = pointer.X;
             MouseY = pointer.Y;
