@@ -32,7 +32,7 @@ namespace McSherry.SmallBasic.ESL.Wrapper
         public static void Restart(Primitive arguments)
         {
             string exe = System.Reflection.Assembly.GetEntryAssembly().Location;
-            var info = Type.GetType("Mono.Runtime") != null
+            var info = Stubs.Engine.OnMono
                 ? new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "\"" + exe + "\" " + arguments.ToString())
                 : new ProcessStartInfo(exe, arguments.ToString());
             info.UseShellExecute = false;

@@ -334,13 +334,14 @@ namespace Stubs
         [DllImport("libX11.so.6")] static extern IntPtr XDefaultRootWindow(IntPtr display);
         [DllImport("libX11.so.6")] static extern bool XQueryPointer(IntPtr display, IntPtr window, out IntPtr root, out IntPtr child, out int rootX, out int rootY, out int x, out int y, out uint mask);
         static IntPtr display;
+        public static readonly bool OnMono = Type.GetType("Mono.Runtime") != null;
 
         /// <summary>The pointer on the screen. Under Mono it is asked of the root window on a connection of
         /// the UI thread's own: Mono's Cursor.Position grabs the X server and never ends when a window under
         /// the pointer goes away meanwhile, which stops every X client.</summary>
         static Point ScreenPointer()
         {
-            if (Type.GetType("Mono.Runtime") == null) return Cursor.Position;
+            if (!OnMono) return Cursor.Position;
             if (display == IntPtr.Zero) display = XOpenDisplay(IntPtr.Zero);
             IntPtr root, child;
             int x, y, windowX, windowY;

@@ -133,20 +133,18 @@ sealed class Session : IDisposable
         return int.Parse(geometry.Split('\n')[2].Split(':')[1].Trim().Split('x')[index]);
     }
 
-    /// <summary>The colour on screen at a point of the window's drawing area, as "#RRGGBB".</summary>
-    public string Pixel(int x, int y)
+    /// <summary>The colours on screen in a crop of it ("WxH+X+Y"), row by row, as "#RRGGBB" ("" where none is read).</summary>
+    static string[] Colours(string crop)
     {
-        string line = Run("import", "-window root -crop 1x1+" + x + "+" + y + " -depth 8 txt:-").Split('\n').Last();
-        int hash = line.IndexOf('#');
-        return hash < 0 ? "" : line.Substring(hash, 7);
+        return Run("import", "-window root -crop " + crop + " -depth 8 txt:-").Split('\n').Skip(1)
+            .Select(l => l.IndexOf('#') < 0 ? "" : l.Substring(l.IndexOf('#'), 7)).ToArray();
     }
 
-    /// <summary>The colours of one row of the screen, from x = 0 to 879, as "#RRGGBB".</summary>
-    public string[] Row(int y)
-    {
-        return Run("import", "-window root -crop 880x1+0+" + y + " -depth 8 txt:-").Split('\n').Skip(1)
-            .Select(l => l.Substring(l.IndexOf('#'), 7)).ToArray();
-    }
+    /// <summary>The colour on screen at a point of the window's drawing area, as "#RRGGBB".</summary>
+    public string Pixel(int x, int y) { return Colours("1x1+" + x + "+" + y).LastOrDefault() ?? ""; }
+
+    /// <summary>The colours of one row of the screen, from x = 0 to 879.</summary>
+    public string[] Row(int y) { return Colours("880x1+0+" + y); }
 
     [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
     [DllImport("libX11.so.6")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
