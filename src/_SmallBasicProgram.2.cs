@@ -7,6 +7,15 @@ using Microsoft.SmallBasic.Library.Internal;
 internal sealed partial class _SmallBasicProgram
 {
     /// <summary>
+    /// Starts the program's body.
+    /// </summary>
+    [System.STAThread]
+    static void Main()
+    {
+        _Main();
+    }
+
+    /// <summary>
     /// Defines the entry point of the program.
     /// </summary>
     internal static void _Main()
