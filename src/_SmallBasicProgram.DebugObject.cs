@@ -6,9 +6,9 @@ sealed partial class _SmallBasicProgram
 	/// </summary>
 	internal static void debugobjsub()
 	{
-		if (((Microsoft.SmallBasic.Library.Primitive)FC.FCKeyboard.IsAltPressed)) {
+		if (FC.FCKeyboard.IsAltPressed) {
 			// Message goes to the "DEBUG" queue, with line data and position separated by CRLF.
-			LitDev.LDQueue.Enqueue(((Microsoft.SmallBasic.Library.Primitive)"DEBUG"),((Microsoft.SmallBasic.Library.Primitive)"Line Data : " + McSherry.SmallBasic.ESL.Wrapper.ESLText.CRLF + Microsoft.SmallBasic.Library.Primitive.GetArrayValue(dobjarr, FC.FCControls.LastEventSource) + McSherry.SmallBasic.ESL.Wrapper.ESLText.CRLF + ((Microsoft.SmallBasic.Library.Primitive)"Location (x,y) : " + LitDev.LDShapes.GetLeft(FC.FCControls.LastEventSource) + ((Microsoft.SmallBasic.Library.Primitive)",")+ LitDev.LDShapes.GetTop(FC.FCControls.LastEventSource))));
+			LitDev.LDQueue.Enqueue("DEBUG", ("Line Data : " + McSherry.SmallBasic.ESL.Wrapper.ESLText.CRLF + Microsoft.SmallBasic.Library.Primitive.GetArrayValue(dobjarr, FC.FCControls.LastEventSource) + McSherry.SmallBasic.ESL.Wrapper.ESLText.CRLF + ("Location (x,y) : " + LitDev.LDShapes.GetLeft(FC.FCControls.LastEventSource) + "," + LitDev.LDShapes.GetTop(FC.FCControls.LastEventSource))));
 		}
 	}
 }

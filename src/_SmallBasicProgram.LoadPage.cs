@@ -71,7 +71,7 @@ internal sealed partial class _SmallBasicProgram
 								McSherry.SmallBasic.ESL.Wrapper.ESLCurrentProcess.Restart(("\"-f=" + (datatoloadpath + ("\" -p=" + Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(txt, pagenum), ("line" + i)), "run"), "3") + (" nosplash -l=" + enablelegacy)))));
 								unloadpage();
 								FC.FCExtensions.AsyncStopAll();
-								Microsoft.SmallBasic.Library.Program.Delay((Microsoft.SmallBasic.Library.Primitive)500.0);
+								Microsoft.SmallBasic.Library.Program.Delay(500.0);
 								Microsoft.SmallBasic.Library.Program.End();
 							}
 						}
@@ -90,7 +90,7 @@ internal sealed partial class _SmallBasicProgram
 								McSherry.SmallBasic.ESL.Wrapper.ESLCurrentProcess.Restart(("\"-f=" + (datatoloadpath + ("\" -p=" + Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(txt, pagenum), ("line" + i)), "data"), "3") + (" nosplash -l=" + enablelegacy)))));
 								unloadpage();
 								FC.FCExtensions.AsyncStopAll();
-								Microsoft.SmallBasic.Library.Program.Delay((Microsoft.SmallBasic.Library.Primitive)500.0);
+								Microsoft.SmallBasic.Library.Program.Delay(500.0);
 								Microsoft.SmallBasic.Library.Program.End();
 							}
 						}
@@ -180,7 +180,7 @@ internal sealed partial class _SmallBasicProgram
 						break;
 					}
 					audiolooptid = FC.FCExtensions.AsyncCall("audioloop");
-					Microsoft.SmallBasic.Library.Program.Delay((Microsoft.SmallBasic.Library.Primitive)10.0);
+					Microsoft.SmallBasic.Library.Program.Delay(10.0);
 				}
 			}
 		}
@@ -191,7 +191,7 @@ internal sealed partial class _SmallBasicProgram
 			{
 				break;
 			}
-			Microsoft.SmallBasic.Library.Program.Delay((Microsoft.SmallBasic.Library.Primitive)10.0);
+			Microsoft.SmallBasic.Library.Program.Delay(10.0);
 		}
 		LitDev.LDControls.ProgressBarValue(lbar, 95.0);
 		while (true)
@@ -200,7 +200,7 @@ internal sealed partial class _SmallBasicProgram
 			{
 				break;
 			}
-			Microsoft.SmallBasic.Library.Program.Delay((Microsoft.SmallBasic.Library.Primitive)10.0);
+			Microsoft.SmallBasic.Library.Program.Delay(10.0);
 		}
 		LitDev.LDControls.ProgressBarValue(lbar, 99.0);
 		i9989978 = 1.0;

@@ -108,13 +108,13 @@ internal sealed partial class _SmallBasicProgram
         abut = Controls.AddButton("Apply", 225d, 5d);
         // The six media-bar parts are stored under indices 1 to 6, so every show and hide loop can
         // walk them with one counter.
-        mediatoolbar = Primitive.SetArrayValue(mediarect, mediatoolbar, new Primitive(1));
-        mediatoolbar = Primitive.SetArrayValue(ppbut, mediatoolbar, new Primitive(2));
-        mediatoolbar = Primitive.SetArrayValue(sbut, mediatoolbar, new Primitive(3));
-        mediatoolbar = Primitive.SetArrayValue(txtbxtim, mediatoolbar, new Primitive(4));
-        mediatoolbar = Primitive.SetArrayValue(shptim, mediatoolbar, new Primitive(5));
-        mediatoolbar = Primitive.SetArrayValue(abut, mediatoolbar, new Primitive(6));
-        for (imediatoolbarc = new Primitive(1); imediatoolbarc <= new Primitive(6); imediatoolbarc = imediatoolbarc + new Primitive(1))
+        mediatoolbar = Primitive.SetArrayValue(mediarect, mediatoolbar, 1);
+        mediatoolbar = Primitive.SetArrayValue(ppbut, mediatoolbar, 2);
+        mediatoolbar = Primitive.SetArrayValue(sbut, mediatoolbar, 3);
+        mediatoolbar = Primitive.SetArrayValue(txtbxtim, mediatoolbar, 4);
+        mediatoolbar = Primitive.SetArrayValue(shptim, mediatoolbar, 5);
+        mediatoolbar = Primitive.SetArrayValue(abut, mediatoolbar, 6);
+        for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
         {
             // The media bar starts hidden and appears only when a media shape with controls is
             // hovered.
@@ -172,12 +172,12 @@ internal sealed partial class _SmallBasicProgram
         LDGraphicsWindow.State = 2d;
         if (Program.ArgumentCount > 0d)
         {
-            for (i = new Primitive(1); i <= Program.ArgumentCount; i = i + new Primitive(1))
+            for (i = 1; i <= Program.ArgumentCount; i = i + 1)
             {
                 carg = Program.GetArgument(i);
                 // The value is the text after the first "=". With no "=", GetIndexOf gives 0, so
                 // the whole argument is taken.
-                cargdat = Text.GetSubTextToEnd(carg, Text.GetIndexOf(carg, "=") + new Primitive(1));
+                cargdat = Text.GetSubTextToEnd(carg, Text.GetIndexOf(carg, "=") + 1);
                 // Switches are matched as substrings anywhere in the argument, and the first
                 // matching test wins. The order of these checks therefore decides how an ambiguous
                 // argument is read.
@@ -300,7 +300,7 @@ internal sealed partial class _SmallBasicProgram
                 {
                     // GetIndexOf finds the first colon, which is the one ending the prefix, so a
                     // drive letter's colon in the path stays part of the path.
-                    datatoloadpath = Text.GetSubTextToEnd(datatoloadcontents, Text.GetIndexOf(datatoloadcontents, ":") + new Primitive(1));
+                    datatoloadpath = Text.GetSubTextToEnd(datatoloadcontents, Text.GetIndexOf(datatoloadcontents, ":") + 1);
                     if (Primitive.op_Or(datatoloadpath == "", LDFile.Exists(datatoloadpath) == "False"))
                     {
                         FCDialogs.ShowMessageAsInformation("Not a valid data folder - Program will now terminate.");
@@ -335,7 +335,7 @@ internal sealed partial class _SmallBasicProgram
             {
                 break;
             }
-            datatoloadpath = Text.GetSubTextToEnd(datatoloadcontents, Text.GetIndexOf(datatoloadcontents, ":") + new Primitive(1));
+            datatoloadpath = Text.GetSubTextToEnd(datatoloadcontents, Text.GetIndexOf(datatoloadcontents, ":") + 1);
             if (!Primitive.op_Or(datatoloadpath == "", LDFile.Exists(datatoloadpath) == "False"))
             {
                 isfile = "False";
@@ -500,17 +500,17 @@ internal sealed partial class _SmallBasicProgram
                 {
                     LDQueue.Enqueue("DEBUG", "Unloading Page:" + pagenum);
                     unloadpage();
-                    pagenum = pagenum + new Primitive(1);
+                    pagenum = pagenum + 1;
                     Controls.SetTextBoxText(page, pagenum);
                     LDQueue.Enqueue("DEBUG", "Loading Page:" + pagenum);
                     loadpage();
                 }
                 // Going back stops at page 1, because the new number must stay above 0.
-                if (Primitive.op_Or(cexec == "-page", cexec == "minuspage") && LDUtilities.IsNumber(pagenum) && pagenum - new Primitive(1) > 0d)
+                if (Primitive.op_Or(cexec == "-page", cexec == "minuspage") && LDUtilities.IsNumber(pagenum) && pagenum - 1 > 0d)
                 {
                     LDQueue.Enqueue("DEBUG", "Unloading Page:" + pagenum);
                     unloadpage();
-                    pagenum = pagenum - new Primitive(1);
+                    pagenum = pagenum - 1;
                     Controls.SetTextBoxText(page, pagenum);
                     LDQueue.Enqueue("DEBUG", "Loading Page:" + pagenum);
                     loadpage();
@@ -528,7 +528,7 @@ internal sealed partial class _SmallBasicProgram
                 }
                 if (Text.StartsWith(cexec, "mplay:"))
                 {
-                    cobjmedcexec = Text.GetSubTextToEnd(cexec, Text.GetIndexOf(cexec, ":") + new Primitive(1));
+                    cobjmedcexec = Text.GetSubTextToEnd(cexec, Text.GetIndexOf(cexec, ":") + 1);
                     LDQueue.Enqueue("DEBUG", "Media Object Play:" + cobjmedcexec);
                     Controls.ShowControl(cobjmedcexec);
                     // Each media entry in mediaplayerstats is a nested array. The flags isplaying,
@@ -548,7 +548,7 @@ internal sealed partial class _SmallBasicProgram
                 }
                 if (Text.StartsWith(cexec, "mpause:"))
                 {
-                    cobjmedcexec = Text.GetSubTextToEnd(cexec, Text.GetIndexOf(cexec, ":") + new Primitive(1));
+                    cobjmedcexec = Text.GetSubTextToEnd(cexec, Text.GetIndexOf(cexec, ":") + 1);
                     LDQueue.Enqueue("DEBUG", "Media Object Pause:" + cobjmedcexec);
                     LDControls.MediaPlayerPause(cobjmedcexec);
                     Shapes.ShowShape(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cobjmedcexec), "ph"));
@@ -564,7 +564,7 @@ internal sealed partial class _SmallBasicProgram
                 }
                 if (Text.StartsWith(cexec, "mstop:"))
                 {
-                    cobjmedcexec = Text.GetSubTextToEnd(cexec, Text.GetIndexOf(cexec, ":") + new Primitive(1));
+                    cobjmedcexec = Text.GetSubTextToEnd(cexec, Text.GetIndexOf(cexec, ":") + 1);
                     LDQueue.Enqueue("DEBUG", "Media Object Stop:" + cobjmedcexec);
                     LDControls.MediaPlayerStop(cobjmedcexec);
                     Shapes.ShowShape(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cobjmedcexec), "ph"));
@@ -591,7 +591,7 @@ internal sealed partial class _SmallBasicProgram
             // passes is roughly 1.5 s or more.
             if (Primitive.op_And(toolbartimeout > 0d, toolbarlocked != "True"))
             {
-                toolbartimeout = toolbartimeout - new Primitive(1);
+                toolbartimeout = toolbartimeout - 1;
             }
             // Next and Back are shown only when the page box holds a positive number. Any other
             // text hides them and sets disablenextandback.
@@ -674,7 +674,7 @@ internal sealed partial class _SmallBasicProgram
                                 // The page's media queue is rotated, one dequeue and one enqueue
                                 // per item. Searching it this way leaves its contents and order
                                 // unchanged.
-                                for (i456 = new Primitive(1); i456 <= LDQueue.GetCount("MEDIA" + pagenum); i456 = i456 + new Primitive(1))
+                                for (i456 = 1; i456 <= LDQueue.GetCount("MEDIA" + pagenum); i456 = i456 + 1)
                                 {
                                     cmedobjfmi = LDQueue.Dequeue("MEDIA" + pagenum);
                                     LDQueue.Enqueue("MEDIA" + pagenum, cmedobjfmi);
@@ -687,7 +687,7 @@ internal sealed partial class _SmallBasicProgram
                             }
                             else if (Primitive.op_And(clkobjismi, LDUtilities.KeyDown("Shift")))
                             {
-                                for (i456 = new Primitive(1); i456 <= LDQueue.GetCount("MEDIA" + pagenum); i456 = i456 + new Primitive(1))
+                                for (i456 = 1; i456 <= LDQueue.GetCount("MEDIA" + pagenum); i456 = i456 + 1)
                                 {
                                     cmedobjfmi = LDQueue.Dequeue("MEDIA" + pagenum);
                                     LDQueue.Enqueue("MEDIA" + pagenum, cmedobjfmi);
@@ -723,7 +723,7 @@ internal sealed partial class _SmallBasicProgram
                                 mebbarowner = "";
                                 mebbarownerm = "";
                                 mebbarownerph = "";
-                                for (imediatoolbarc = new Primitive(1); imediatoolbarc <= new Primitive(6); imediatoolbarc = imediatoolbarc + new Primitive(1))
+                                for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                 {
                                     Shapes.HideShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
                                 }
@@ -744,7 +744,7 @@ internal sealed partial class _SmallBasicProgram
                         // shown.
                         if (medbarshown != "True")
                         {
-                            for (i456 = new Primitive(1); i456 <= LDQueue.GetCount("MEDIA" + pagenum); i456 = i456 + new Primitive(1))
+                            for (i456 = 1; i456 <= LDQueue.GetCount("MEDIA" + pagenum); i456 = i456 + 1)
                             {
                                 cmedobjfmi = LDQueue.Dequeue("MEDIA" + pagenum);
                                 LDQueue.Enqueue("MEDIA" + pagenum, cmedobjfmi);
@@ -754,7 +754,7 @@ internal sealed partial class _SmallBasicProgram
                                     {
                                         mebbarowner = cmedobjfmi;
                                         mebbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
-                                        for (imediatoolbarc = new Primitive(1); imediatoolbarc <= new Primitive(6); imediatoolbarc = imediatoolbarc + new Primitive(1))
+                                        for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                         {
                                             Shapes.ShowShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
                                         }
@@ -780,7 +780,7 @@ internal sealed partial class _SmallBasicProgram
                                         mebbarowner = cmedobjfmi;
                                         mebbarownerm = Primitive.GetArrayValue(cmediaobj, 1);
                                         mebbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
-                                        for (imediatoolbarc = new Primitive(1); imediatoolbarc <= new Primitive(6); imediatoolbarc = imediatoolbarc + new Primitive(1))
+                                        for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                         {
                                             Shapes.ShowShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
                                         }
@@ -808,7 +808,7 @@ internal sealed partial class _SmallBasicProgram
                                             mebbarownerm = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "musicimg");
                                         }
                                         mebbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
-                                        for (imediatoolbarc = new Primitive(1); imediatoolbarc <= new Primitive(6); imediatoolbarc = imediatoolbarc + new Primitive(1))
+                                        for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                         {
                                             Shapes.ShowShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
                                         }
@@ -860,7 +860,7 @@ internal sealed partial class _SmallBasicProgram
                         // MouseDown searches the current page's media for the shape and records
                         // its kind: player, music image or placeholder. Only the placeholder kind
                         // needs the media name saved in clkobj2.
-                        for (i300 = new Primitive(1); i300 <= LDQueue.GetCount("MEDIA" + pagenum); i300 = i300 + new Primitive(1))
+                        for (i300 = 1; i300 <= LDQueue.GetCount("MEDIA" + pagenum); i300 = i300 + 1)
                         {
                             cmediaobj2 = LDQueue.Dequeue("MEDIA" + pagenum);
                             LDQueue.Enqueue("MEDIA" + pagenum, cmediaobj2);
@@ -910,7 +910,7 @@ internal sealed partial class _SmallBasicProgram
                                 mebbarowner = "";
                                 mebbarownerm = "";
                                 mebbarownerph = "";
-                                for (imediatoolbarc = new Primitive(1); imediatoolbarc <= new Primitive(6); imediatoolbarc = imediatoolbarc + new Primitive(1))
+                                for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                 {
                                     Shapes.HideShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
                                 }
@@ -923,7 +923,7 @@ internal sealed partial class _SmallBasicProgram
                     {
                         if (medbarshown != "True")
                         {
-                            for (i456 = new Primitive(1); i456 <= LDQueue.GetCount("MEDIA" + pagenum); i456 = i456 + new Primitive(1))
+                            for (i456 = 1; i456 <= LDQueue.GetCount("MEDIA" + pagenum); i456 = i456 + 1)
                             {
                                 cmedobjfmi = LDQueue.Dequeue("MEDIA" + pagenum);
                                 LDQueue.Enqueue("MEDIA" + pagenum, cmedobjfmi);
@@ -933,7 +933,7 @@ internal sealed partial class _SmallBasicProgram
                                     {
                                         mebbarowner = cmedobjfmi;
                                         mebbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
-                                        for (imediatoolbarc = new Primitive(1); imediatoolbarc <= new Primitive(6); imediatoolbarc = imediatoolbarc + new Primitive(1))
+                                        for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                         {
                                             Shapes.ShowShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
                                         }
@@ -955,7 +955,7 @@ internal sealed partial class _SmallBasicProgram
                                         mebbarowner = cmedobjfmi;
                                         mebbarownerm = Primitive.GetArrayValue(cmediaobj, 1);
                                         mebbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
-                                        for (imediatoolbarc = new Primitive(1); imediatoolbarc <= new Primitive(6); imediatoolbarc = imediatoolbarc + new Primitive(1))
+                                        for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                         {
                                             Shapes.ShowShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
                                         }
@@ -980,7 +980,7 @@ internal sealed partial class _SmallBasicProgram
                                             mebbarownerm = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "musicimg");
                                         }
                                         mebbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
-                                        for (imediatoolbarc = new Primitive(1); imediatoolbarc <= new Primitive(6); imediatoolbarc = imediatoolbarc + new Primitive(1))
+                                        for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                         {
                                             Shapes.ShowShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
                                         }
@@ -1014,7 +1014,7 @@ internal sealed partial class _SmallBasicProgram
                         // scan. An item that no entry matches is stopped at the last entry, which
                         // is out of the queue while it is looked at.
                         medialfound = "False";
-                        for (i100 = new Primitive(1); i100 <= LDQueue.GetCount("MEDIAL" + pagenum); i100 = i100 + new Primitive(1))
+                        for (i100 = 1; i100 <= LDQueue.GetCount("MEDIAL" + pagenum); i100 = i100 + 1)
                         {
                             ctmpaudioreg2 = LDQueue.Dequeue("MEDIAL" + pagenum);
                             if (Primitive.op_And(ctmpaudioreg2 == ctmpaudioreg3, Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, ctmpaudioreg3), "stopped") != "True"))
