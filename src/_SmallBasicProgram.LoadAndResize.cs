@@ -39,7 +39,7 @@ internal sealed partial class _SmallBasicProgram
 					txt = Primitive.SetArrayValue(Primitive.SetArrayValue(LDFile.Length(Primitive.GetArrayValue(filestoload, i)), Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "length"), txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1));
 					// The loop stops at "length", which is LDFile.Length, so each line from 2 up
 					// to that value is read and parsed.
-					for (i2 = 2; ((((1) < (0)) ? ((i2) >= (Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "length"))) : ((i2) <= (Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "length"))))); i2 = ((i2) + (1)))
+					for (i2 = 2; i2 <= Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "length"); i2 = i2 + 1)
 					{
 						// Each line is parsed into a method name before ':' and arguments
 						// separated by ',' and ended by ';'.

@@ -79,7 +79,7 @@ internal sealed partial class _SmallBasicProgram  {
     // Opacity steps 100, 95, ... 5, which is 20 steps of 100 ms, about 2 s. The loop ends before
     // reaching 0, so HideShape below removes the last trace. The handlers run at once, so each
     // counts with its own i2.
-    for (Primitive i2 = 100; ((-5) < 0) ? (i2 >= 1) : (i2 <= 1); i2 += -5) {
+    for (Primitive i2 = 100; i2 >= 1; i2 -= 5) {
       Shapes.SetOpacity(Primitive.GetArrayValue(splaho, 3), i2);
       Program.Delay(100);
     }
@@ -88,7 +88,7 @@ internal sealed partial class _SmallBasicProgram  {
 
   internal static void animatesplash4() {
     Shapes.Animate(Primitive.GetArrayValue(splaho, 4), ((8 - 0.5) * 80), 300, 1000);
-    for (Primitive i2 = 100; ((-5) < 0) ? (i2 >= 1) : (i2 <= 1); i2 += -5) {
+    for (Primitive i2 = 100; i2 >= 1; i2 -= 5) {
       Shapes.SetOpacity(Primitive.GetArrayValue(splaho, 4), i2);
       Program.Delay(100);
     }
@@ -97,7 +97,7 @@ internal sealed partial class _SmallBasicProgram  {
 
   internal static void animatesplash5() {
     Shapes.Animate(Primitive.GetArrayValue(splaho, 5), ((8 - 0.5) * 80), 300, 1000);
-    for (Primitive i2 = 100; ((-5) < 0) ? (i2 >= 1) : (i2 <= 1); i2 += -5) {
+    for (Primitive i2 = 100; i2 >= 1; i2 -= 5) {
       Shapes.SetOpacity(Primitive.GetArrayValue(splaho, 5), i2);
       Program.Delay(100);
     }
@@ -106,7 +106,7 @@ internal sealed partial class _SmallBasicProgram  {
 
   internal static void animatesplash6() {
     Shapes.Animate(Primitive.GetArrayValue(splaho, 6), ((8 - 0.5) * 80), 300, 1000);
-    for (Primitive i2 = 100; ((-5) < 0) ? (i2 >= 1) : (i2 <= 1); i2 += -5) {
+    for (Primitive i2 = 100; i2 >= 1; i2 -= 5) {
       Shapes.SetOpacity(Primitive.GetArrayValue(splaho, 6), i2);
       Program.Delay(100);
     }
@@ -115,7 +115,7 @@ internal sealed partial class _SmallBasicProgram  {
 
   internal static void animatesplash7() {
     Shapes.Animate(Primitive.GetArrayValue(splaho, 7), ((8 - 0.5) * 80), 300, 1000);
-    for (Primitive i2 = 100; ((-5) < 0) ? (i2 >= 1) : (i2 <= 1); i2 += -5) {
+    for (Primitive i2 = 100; i2 >= 1; i2 -= 5) {
       Shapes.SetOpacity(Primitive.GetArrayValue(splaho, 7), i2);
       Program.Delay(100);
     }
@@ -124,7 +124,7 @@ internal sealed partial class _SmallBasicProgram  {
 
   internal static void animatesplash8() {
     Shapes.Animate(Primitive.GetArrayValue(splaho, 8), ((8 - 0.5) * 80), 300, 1000);
-    for (Primitive i2 = 100; ((-5) < 0) ? (i2 >= 1) : (i2 <= 1); i2 += -5) {
+    for (Primitive i2 = 100; i2 >= 1; i2 -= 5) {
       Shapes.SetOpacity(Primitive.GetArrayValue(splaho, 8), i2);
       Program.Delay(100);
     }
