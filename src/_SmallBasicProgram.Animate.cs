@@ -1,7 +1,5 @@
-using System.Windows.Forms;
 using LitDev;
 using Microsoft.SmallBasic.Library;
-using TextWindow = Microsoft.SmallBasic.Library.TextWindow;
 
 internal sealed partial class _SmallBasicProgram
 {

@@ -1,4 +1,3 @@
-using Microsoft.SmallBasic;
 using Microsoft.SmallBasic.Library;
 using LitDev;
 

@@ -1,5 +1,3 @@
-using System;
-
 internal sealed partial class _SmallBasicProgram
 {
 	internal static void loadpage()

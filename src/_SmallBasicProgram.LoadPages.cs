@@ -1,10 +1,6 @@
-using System.Resources;
-using System.Runtime.CompilerServices;
 using Microsoft.SmallBasic.Library;
 using LitDev;
 using FC;
-using ESL;
-
 
 internal sealed partial class _SmallBasicProgram {
     internal static void loadpages() {

@@ -4,12 +4,6 @@ using System;
 using System.Diagnostics;
 using Microsoft.SmallBasic.Library;
 
-namespace ESL
-{
-    /// <summary>Only makes the namespace exist, which the program names in a using.</summary>
-    internal static class Namespace { }
-}
-
 namespace McSherry.SmallBasic.ESL.Wrapper
 {
     public static class ESLText

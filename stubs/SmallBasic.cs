@@ -8,10 +8,6 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 
-namespace Microsoft.SmallBasic
-{
-}
-
 namespace Microsoft.SmallBasic.Library.Internal
 {
     public static class SmallBasicApplication
