@@ -20,23 +20,23 @@ internal sealed partial class _SmallBasicProgram
     }
     else if (animationmove2 == 2)
     {
-      Shapes.Animate(@object[pagenum][i], (GraphicsWindow.Width + 1000), -500, animationtime2);
+      Shapes.Animate(@object[pagenum][i], GraphicsWindow.Width + 1000, -500, animationtime2);
     }
     else if (animationmove2 == 3)
     {
-      Shapes.Animate(@object[pagenum][i], (GraphicsWindow.Width + 1000), txt[pagenum]["line" + i]["loc"]["2"], animationtime2);
+      Shapes.Animate(@object[pagenum][i], GraphicsWindow.Width + 1000, txt[pagenum]["line" + i]["loc"]["2"], animationtime2);
     }
     else if (animationmove2 == 4)
     {
-      Shapes.Animate(@object[pagenum][i], (GraphicsWindow.Width + 1000), (GraphicsWindow.Height + 500), animationtime2);
+      Shapes.Animate(@object[pagenum][i], GraphicsWindow.Width + 1000, GraphicsWindow.Height + 500, animationtime2);
     }
     else if (animationmove2 == 5)
     {
-      Shapes.Animate(@object[pagenum][i], txt[pagenum]["line" + i]["loc"]["1"], (GraphicsWindow.Height + 500), animationtime2);
+      Shapes.Animate(@object[pagenum][i], txt[pagenum]["line" + i]["loc"]["1"], GraphicsWindow.Height + 500, animationtime2);
     }
     else if (animationmove2 == 6)
     {
-      Shapes.Animate(@object[pagenum][i], -1000, (GraphicsWindow.Height + 500), animationtime2);
+      Shapes.Animate(@object[pagenum][i], -1000, GraphicsWindow.Height + 500, animationtime2);
     }
     else if (animationmove2 == 7)
     {
@@ -72,12 +72,12 @@ internal sealed partial class _SmallBasicProgram
         {
           // Fade-in: opacity is the counter's advance since joining as a percent of canimdur, e.g.
           // 30 of 60 gives 50; with no upper cap it can pass 100 before the item leaves the queue.
-          canimln = (((opagealive - canim[5]) / canimdur) * 100);
+          canimln = (opagealive - canim[5]) / canimdur * 100;
           Shapes.SetOpacity(canimobj, canimln);
         }
         else
         {
-          canimln = (100 - (((opagealive - canim[5]) / canimdur) * 100));
+          canimln = 100 - (opagealive - canim[5]) / canimdur * 100;
           Shapes.SetOpacity(canimobj, canimln);
         }
         
@@ -88,18 +88,18 @@ internal sealed partial class _SmallBasicProgram
         LDQueue.Enqueue("DEBUG", "Opacity: " + canim);
         // Only unfinished fades are requeued: fade-ins until 100, fade-outs until 0; anything else
         // drops out after this step.
-        if (Primitive.op_And((canimln < 100), canimsh))
+        if (Primitive.op_And(canimln < 100, canimsh))
         {
           LDQueue.Enqueue("QANIM", canim);
         }
-        else if (Primitive.op_And((canimln > 0), (canimsh != "True")))
+        else if (Primitive.op_And(canimln > 0, canimsh != "True"))
         {
           LDQueue.Enqueue("QANIM", canim);
         }
 
         // One shared step counter for every queued fade, advanced 10 per processed item, so with
         // several fades queued each one progresses more slowly per loop.
-        opagealive = (opagealive + 10);
+        opagealive = opagealive + 10;
       }
       else
       {

@@ -15,24 +15,24 @@ internal sealed partial class _SmallBasicProgram
 		// name and extension share a record and the later one wins.
 		ttlfilsper = Microsoft.SmallBasic.Library.Array.GetItemCount(filestoload);
 		LDControls.ProgressBarValue(lbar, 0);
-		if ((ttlfilsper != 0))
+		if (ttlfilsper != 0)
 		{
 			// Progress step per file, so after all files per adds up to 100. Example: 4 files
 			// gives 1 / (4 / 100) = 25 per file.
-			aper = ((1) / ((ttlfilsper) / (100)));
+			aper = 1 / (ttlfilsper / 100);
 			per = 0;
-			for (i = 1; ((i) <= (Microsoft.SmallBasic.Library.Array.GetItemCount(filestoload))); i = ((i) + (1)))
+			for (i = 1; i <= Microsoft.SmallBasic.Library.Array.GetItemCount(filestoload); i = i + 1)
 			{
 				// Extension checks are case-sensitive, so an upper-case extension falls through
 				// every branch and the file is only counted for progress.
-				if ((Primitive.op_Or(Primitive.op_Or(Primitive.op_Or((LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("png"), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("gif")), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("jpg")), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("jpeg"))))
+				if (Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "png", LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "gif"), LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "jpg"), LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "jpeg"))
 				{
-					img = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.GetArrayValue(filestoload, i), Primitive.GetArrayValue(img, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))))))), "path"), img, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))))));
-					img = Primitive.SetArrayValue(Primitive.SetArrayValue(ImageList.LoadImage(Primitive.GetArrayValue(filestoload, i)), Primitive.GetArrayValue(img, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))))))), "imglst"), img, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))))));
-					img = Primitive.SetArrayValue(Primitive.SetArrayValue(ImageList.GetHeightOfImage(Primitive.GetArrayValue(filestoload, i)), Primitive.GetArrayValue(img, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))))))), "height"), img, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))))));
-					img = Primitive.SetArrayValue(Primitive.SetArrayValue(ImageList.GetWidthOfImage(Primitive.GetArrayValue(filestoload, i)), Primitive.GetArrayValue(img, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))))))), "width"), img, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))))));
+					img = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.GetArrayValue(filestoload, i), Primitive.GetArrayValue(img, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))), "path"), img, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))));
+					img = Primitive.SetArrayValue(Primitive.SetArrayValue(ImageList.LoadImage(Primitive.GetArrayValue(filestoload, i)), Primitive.GetArrayValue(img, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))), "imglst"), img, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))));
+					img = Primitive.SetArrayValue(Primitive.SetArrayValue(ImageList.GetHeightOfImage(Primitive.GetArrayValue(filestoload, i)), Primitive.GetArrayValue(img, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))), "height"), img, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))));
+					img = Primitive.SetArrayValue(Primitive.SetArrayValue(ImageList.GetWidthOfImage(Primitive.GetArrayValue(filestoload, i)), Primitive.GetArrayValue(img, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))), "width"), img, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))));
 				}
-				else if ((((LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("txt"))))
+				else if (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "txt")
 				{
 					// The first line of a text file is its key, and the text record holds the file
 					// length under "length".
@@ -52,11 +52,11 @@ internal sealed partial class _SmallBasicProgram
 						// A '/' escapes the next character, so a literal ':', ',', ';' or '/'
 						// needs a '/' in front of it.
 						isescape = "False";
-						for (i3 = 1; ((i3) <= (Text.GetLength(tmp1))); i3 = ((i3) + (1)))
+						for (i3 = 1; i3 <= Text.GetLength(tmp1); i3 = i3 + 1)
 						{
-							if ((((tmp2) == (0))))
+							if (tmp2 == 0)
 							{
-								if ((Primitive.op_And((Text.GetSubText(tmp1, i3, 1)) == (":"), (isescape) == ("False"))))
+								if (Primitive.op_And(Text.GetSubText(tmp1, i3, 1) == ":", isescape == "False"))
 								{
 									// tmp3 keeps the finished method name, and tmp2 = 1 switches
 									// to reading arguments.
@@ -64,7 +64,7 @@ internal sealed partial class _SmallBasicProgram
 									method = "";
 									tmp2 = 1;
 								}
-								else if ((Primitive.op_And((Text.GetSubText(tmp1, i3, 1)) == ("/"), (isescape) == ("False"))))
+								else if (Primitive.op_And(Text.GetSubText(tmp1, i3, 1) == "/", isescape == "False"))
 								{
 									isescape = "True";
 								}
@@ -74,26 +74,26 @@ internal sealed partial class _SmallBasicProgram
 									isescape = "False";
 								}
 							}
-							else if ((Primitive.op_And((Text.GetSubText(tmp1, i3, 1)) == (";"), (isescape) == ("False"))))
+							else if (Primitive.op_And(Text.GetSubText(tmp1, i3, 1) == ";", isescape == "False"))
 							{
 								// Stores the last argument under line(i2-1), then the method, then
 								// the argument index, and resets to read the next method on the
 								// same line.
-								txt = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(argument, Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), ("line"+((((i2) - (1)))))), tmp3), tmp4), Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), ("line"+((((i2) - (1)))))), tmp3), Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), ("line"+((((i2) - (1)))))), txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1));
+								txt = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(argument, Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), tmp3), tmp4), Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), tmp3), Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1));
 								tmp4 = 1;
 								argument = "";
 								tmp2 = 0;
 							}
-							else if ((Primitive.op_And((Text.GetSubText(tmp1, i3, 1)) == (","), (isescape) == ("False"))))
+							else if (Primitive.op_And(Text.GetSubText(tmp1, i3, 1) == ",", isescape == "False"))
 							{
 								// Stores the argument at index tmp4 and moves to the next index; a
 								// repeated method name on one line writes over the earlier
 								// indices.
-								txt = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(argument, Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), ("line"+((((i2) - (1)))))), tmp3), tmp4), Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), ("line"+((((i2) - (1)))))), tmp3), Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), ("line"+((((i2) - (1)))))), txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1));
+								txt = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(argument, Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), tmp3), tmp4), Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), tmp3), Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1));
 								argument = "";
-								tmp4 = ((tmp4) + (1));
+								tmp4 = tmp4 + 1;
 							}
-							else if ((Primitive.op_And((Text.GetSubText(tmp1, i3, 1)) == ("/"), (isescape) == ("False"))))
+							else if (Primitive.op_And(Text.GetSubText(tmp1, i3, 1) == "/", isescape == "False"))
 							{
 								isescape = "True";
 							}
@@ -108,16 +108,16 @@ internal sealed partial class _SmallBasicProgram
 						}
 					}
 				}
-				else if ((Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or((LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("wav"), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("mp3")), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("wma")), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("ogg")), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("mkv")), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("wmv")), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("mp4")), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("mpg")), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("mpeg")), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("mpeg-4")), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("avi")), (LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))) == ("ogv"))))
+				else if (Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "wav", LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "mp3"), LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "wma"), LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "ogg"), LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "mkv"), LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "wmv"), LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "mp4"), LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "mpg"), LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "mpeg"), LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "mpeg-4"), LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "avi"), LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)) == "ogv"))
 				{
 					// Audio and video go into both sounds and media under the same key, each with
 					// its path and play time.
-					sounds = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.GetArrayValue(filestoload, i), Primitive.GetArrayValue(sounds, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))))))), "path"), sounds, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))))));
-					media = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.GetArrayValue(filestoload, i), Primitive.GetArrayValue(media, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))))))), "path"), media, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))))));
-					sounds = Primitive.SetArrayValue(Primitive.SetArrayValue(LDFile.MusicPlayTime(Primitive.GetArrayValue(filestoload, i)), Primitive.GetArrayValue(sounds, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))))))), "length"), sounds, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))))));
-					media = Primitive.SetArrayValue(Primitive.SetArrayValue(LDFile.MusicPlayTime(Primitive.GetArrayValue(filestoload, i)), Primitive.GetArrayValue(media, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))))))), "length"), media, ((LDFile.GetFile(Primitive.GetArrayValue(filestoload, i))) + (("."+(LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))))));
+					sounds = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.GetArrayValue(filestoload, i), Primitive.GetArrayValue(sounds, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))), "path"), sounds, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))));
+					media = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.GetArrayValue(filestoload, i), Primitive.GetArrayValue(media, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))), "path"), media, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))));
+					sounds = Primitive.SetArrayValue(Primitive.SetArrayValue(LDFile.MusicPlayTime(Primitive.GetArrayValue(filestoload, i)), Primitive.GetArrayValue(sounds, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))), "length"), sounds, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))));
+					media = Primitive.SetArrayValue(Primitive.SetArrayValue(LDFile.MusicPlayTime(Primitive.GetArrayValue(filestoload, i)), Primitive.GetArrayValue(media, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i)))), "length"), media, LDFile.GetFile(Primitive.GetArrayValue(filestoload, i)) + ("."+LDFile.GetExtension(Primitive.GetArrayValue(filestoload, i))));
 				}
-				per = ((per) + (aper));
+				per = per + aper;
 				LDControls.ProgressBarValue(lbar, per);
 			}
 		}
@@ -134,28 +134,28 @@ internal sealed partial class _SmallBasicProgram
 		LDQueue.Enqueue("DEBUG", "Window Resized");
 		// Horizontal unit for the toolbar layout: the width is divided into 90 units. Example: 900
 		// wide gives 10, so next sits at x = 600.
-		sizefomula = ((GraphicsWindow.Width) / (90));
+		sizefomula = GraphicsWindow.Width / 90;
 		// Updates are paused so the controls move together and the window does not redraw part-way
 		// through the layout.
 		LDGraphicsWindow.PauseUpdates();
 		// The 35-pixel toolbar stays pinned to the bottom edge at full width, and the controls sit
 		// 30 pixels above the bottom.
 		LDShapes.SetSize(toolbar, GraphicsWindow.Width, 35);
-		Shapes.Move(toolbar, 0, ((GraphicsWindow.Height) - (35)));
+		Shapes.Move(toolbar, 0, GraphicsWindow.Height - 35);
 		LDShapes.SetSize(toolbar2, GraphicsWindow.Width, 5);
-		Shapes.Move(toolbar2, 0, ((GraphicsWindow.Height) - (5)));
-		Controls.Move(locktoolbar, ((1) * (sizefomula)), ((GraphicsWindow.Height) - (30)));
-		Controls.Move(back, ((7) * (sizefomula)), ((GraphicsWindow.Height) - (30)));
-		Controls.Move(next, ((60) * (sizefomula)), ((GraphicsWindow.Height) - (30)));
+		Shapes.Move(toolbar2, 0, GraphicsWindow.Height - 5);
+		Controls.Move(locktoolbar, 1 * sizefomula, GraphicsWindow.Height - 30);
+		Controls.Move(back, 7 * sizefomula, GraphicsWindow.Height - 30);
+		Controls.Move(next, 60 * sizefomula, GraphicsWindow.Height - 30);
 		// ok and page are placed by a fixed pixel offset from txtpage at 23 units, so they stay
 		// beside it while the other controls scale with the width.
-		Controls.Move(ok, ((((23) * (sizefomula))) + (230)), ((GraphicsWindow.Height) - (30)));
-		Controls.Move(exit, ((80) * (sizefomula)), ((GraphicsWindow.Height) - (30)));
-		Controls.Move(page, ((((23) * (sizefomula))) + (65)), ((GraphicsWindow.Height) - (30)));
-		Controls.Move(relaunch, ((67) * (sizefomula)), ((GraphicsWindow.Height) - (30)));
-		Controls.Move(about, ((73) * (sizefomula)), ((GraphicsWindow.Height) - (30)));
-		Shapes.Move(txtpage, ((23) * (sizefomula)), ((GraphicsWindow.Height) - (30)));
-		Controls.Move(lbar, ((47) * (sizefomula)), ((GraphicsWindow.Height) - (30)));
+		Controls.Move(ok, 23 * sizefomula + 230, GraphicsWindow.Height - 30);
+		Controls.Move(exit, 80 * sizefomula, GraphicsWindow.Height - 30);
+		Controls.Move(page, 23 * sizefomula + 65, GraphicsWindow.Height - 30);
+		Controls.Move(relaunch, 67 * sizefomula, GraphicsWindow.Height - 30);
+		Controls.Move(about, 73 * sizefomula, GraphicsWindow.Height - 30);
+		Shapes.Move(txtpage, 23 * sizefomula, GraphicsWindow.Height - 30);
+		Controls.Move(lbar, 47 * sizefomula, GraphicsWindow.Height - 30);
 		LDGraphicsWindow.ResumeUpdates();
 	}
 }
