@@ -1,10 +1,6 @@
 using Microsoft.SmallBasic.Library;
 using LitDev;
 
-/// <summary>
-/// Represents the compiled code program.
-/// </summary>
-
 sealed partial class _SmallBasicProgram {
 /// <summary>
 /// Implements the code defined by the 'buttonclicked' subroutine.

@@ -1,13 +1,10 @@
 using Microsoft.SmallBasic.Library;
 using LitDev;
 
-/// <summary>
-/// Represents the _SmallBasicProgram class.
-/// </summary>
 internal sealed partial class _SmallBasicProgram
 {
 	/// <summary>
-	/// The load.
+	/// Reads every file in filestoload into the img, txt, sounds and media records.
 	/// </summary>
 	internal static void load()
 	{
@@ -127,7 +124,7 @@ internal sealed partial class _SmallBasicProgram
 	}
 
 	/// <summary>
-	/// The resize.
+	/// Lays the toolbar out again for the window's current size.
 	/// </summary>
 	internal static void resize()
 	{
