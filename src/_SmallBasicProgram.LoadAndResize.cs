@@ -40,57 +40,57 @@ internal sealed partial class _SmallBasicProgram
 					{
 						// Each line is parsed into a method name before ':' and arguments
 						// separated by ',' and ended by ';'.
-						tmp1 = File.ReadLine(Primitive.GetArrayValue(filestoload, i), i2);
-						tmp2 = 0;
-						tmp3 = "";
-						tmp4 = 1;
+						cline = File.ReadLine(Primitive.GetArrayValue(filestoload, i), i2);
+						readingargs = 0;
+						cmethod = "";
+						argindex = 1;
 						method = "";
 						argument = "";
 						// A '/' escapes the next character, so a literal ':', ',', ';' or '/'
 						// needs a '/' in front of it.
 						isescape = "False";
-						for (i3 = 1; i3 <= Text.GetLength(tmp1); i3 = i3 + 1)
+						for (i3 = 1; i3 <= Text.GetLength(cline); i3 = i3 + 1)
 						{
-							if (tmp2 == 0)
+							if (readingargs == 0)
 							{
-								if (Primitive.op_And(Text.GetSubText(tmp1, i3, 1) == ":", isescape == "False"))
+								if (Primitive.op_And(Text.GetSubText(cline, i3, 1) == ":", isescape == "False"))
 								{
-									// tmp3 keeps the finished method name, and tmp2 = 1 switches
-									// to reading arguments.
-									tmp3 = method;
+									// cmethod keeps the finished method name, and readingargs = 1
+									// switches to reading arguments.
+									cmethod = method;
 									method = "";
-									tmp2 = 1;
+									readingargs = 1;
 								}
-								else if (Primitive.op_And(Text.GetSubText(tmp1, i3, 1) == "/", isescape == "False"))
+								else if (Primitive.op_And(Text.GetSubText(cline, i3, 1) == "/", isescape == "False"))
 								{
 									isescape = "True";
 								}
 								else
 								{
-									method = Text.Append(method, Text.GetSubText(tmp1, i3, 1));
+									method = Text.Append(method, Text.GetSubText(cline, i3, 1));
 									isescape = "False";
 								}
 							}
-							else if (Primitive.op_And(Text.GetSubText(tmp1, i3, 1) == ";", isescape == "False"))
+							else if (Primitive.op_And(Text.GetSubText(cline, i3, 1) == ";", isescape == "False"))
 							{
 								// Stores the last argument under line(i2-1), then the method, then
 								// the argument index, and resets to read the next method on the
 								// same line.
-								txt = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(argument, Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), tmp3), tmp4), Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), tmp3), Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1));
-								tmp4 = 1;
+								txt = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(argument, Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), cmethod), argindex), Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), cmethod), Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1));
+								argindex = 1;
 								argument = "";
-								tmp2 = 0;
+								readingargs = 0;
 							}
-							else if (Primitive.op_And(Text.GetSubText(tmp1, i3, 1) == ",", isescape == "False"))
+							else if (Primitive.op_And(Text.GetSubText(cline, i3, 1) == ",", isescape == "False"))
 							{
-								// Stores the argument at index tmp4 and moves to the next index; a
+								// Stores the argument at index argindex and moves to the next index; a
 								// repeated method name on one line writes over the earlier
 								// indices.
-								txt = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(argument, Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), tmp3), tmp4), Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), tmp3), Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1));
+								txt = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.SetArrayValue(argument, Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), cmethod), argindex), Primitive.GetArrayValue(Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), cmethod), Primitive.GetArrayValue(txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1)), "line"+(i2 - 1)), txt, File.ReadLine(Primitive.GetArrayValue(filestoload, i), 1));
 								argument = "";
-								tmp4 = tmp4 + 1;
+								argindex = argindex + 1;
 							}
-							else if (Primitive.op_And(Text.GetSubText(tmp1, i3, 1) == "/", isescape == "False"))
+							else if (Primitive.op_And(Text.GetSubText(cline, i3, 1) == "/", isescape == "False"))
 							{
 								isescape = "True";
 							}
@@ -99,7 +99,7 @@ internal sealed partial class _SmallBasicProgram
 								// Characters after the last ';' or ',' stay in argument and are
 								// never stored, so a command without a closing ';' loses its last
 								// argument.
-								argument = Text.Append(argument, Text.GetSubText(tmp1, i3, 1));
+								argument = Text.Append(argument, Text.GetSubText(cline, i3, 1));
 								isescape = "False";
 							}
 						}

@@ -140,10 +140,10 @@ internal sealed partial class _SmallBasicProgram
     /// These temporaries are shared static state. A value stored here is only reliable until the
     /// next routine that writes the same field runs.
     /// </summary>
-    private static Microsoft.SmallBasic.Library.Primitive tmp1;
-    private static Microsoft.SmallBasic.Library.Primitive tmp2;
-    private static Microsoft.SmallBasic.Library.Primitive tmp3;
-    private static Microsoft.SmallBasic.Library.Primitive tmp4;
+    private static Microsoft.SmallBasic.Library.Primitive cline;
+    private static Microsoft.SmallBasic.Library.Primitive readingargs;
+    private static Microsoft.SmallBasic.Library.Primitive cmethod;
+    private static Microsoft.SmallBasic.Library.Primitive argindex;
     private static Microsoft.SmallBasic.Library.Primitive method;
     private static Microsoft.SmallBasic.Library.Primitive argument;
     private static Microsoft.SmallBasic.Library.Primitive isescape;
