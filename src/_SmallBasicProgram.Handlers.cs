@@ -120,33 +120,33 @@ toolbarlocked = "True";
 // Without Shift the button toggles play and pause; with Shift it stops the clip.
 if (Primitive.ConvertToBoolean(Primitive.op_And((lstbuttonclk == ppbut), 
 (LDUtilities.KeyDown("Shift") != "True")))) {
-if (Primitive.ConvertToBoolean(mediaplayerstats[mebbarowner]["isplaying"])) {
-LDQueue.Enqueue("EXEC", "mpause:" + mebbarowner);
+if (Primitive.ConvertToBoolean(mediaplayerstats[medbarowner]["isplaying"])) {
+LDQueue.Enqueue("EXEC", "mpause:" + medbarowner);
 
 } else {
-LDQueue.Enqueue("EXEC", "mplay:" + mebbarowner);
+LDQueue.Enqueue("EXEC", "mplay:" + medbarowner);
 
 }
 }
 if (Primitive.ConvertToBoolean(Primitive.op_And((lstbuttonclk == ppbut), 
 (LDUtilities.KeyDown("Shift"))))) {
-LDQueue.Enqueue("EXEC", "mstop:" + mebbarowner);
+LDQueue.Enqueue("EXEC", "mstop:" + medbarowner);
 }
 if (Primitive.ConvertToBoolean(lstbuttonclk == sbut)) {
-LDQueue.Enqueue("EXEC", "mstop:" + mebbarowner);
+LDQueue.Enqueue("EXEC", "mstop:" + medbarowner);
 
 }
 if (Primitive.ConvertToBoolean(lstbuttonclk == abut)) {
 // Seeking is only applied while the clip owning the media bar is not playing.
-if (Primitive.ConvertToBoolean(mediaplayerstats[mebbarowner]["isplaying"] != "True")) {
+if (Primitive.ConvertToBoolean(mediaplayerstats[medbarowner]["isplaying"] != "True")) {
 if (Primitive.ConvertToBoolean(LDUtilities.IsNumber(Controls.GetTextBoxText(txtbxtim)))) {
 // The upper bound is the clip length in seconds, rounded to one decimal: a play time of 12345 ms
 // gives Round(123.45) = 123, times 0.1, so 12.3 s.
 if (Primitive.ConvertToBoolean(Primitive.op_And((Controls.GetTextBoxText(txtbxtim) >= 0), 
-(Controls.GetTextBoxText(txtbxtim) <= 0.1 * Math.Round(LDControls.MediaPlayerPlayTime(mediaplayerstats[mebbarowner]["object"]) / 100))))) {
+(Controls.GetTextBoxText(txtbxtim) <= 0.1 * Math.Round(LDControls.MediaPlayerPlayTime(mediaplayerstats[medbarowner]["object"]) / 100))))) {
 // Seconds are turned into milliseconds at 0.1 s steps: 4.56 becomes Round(45.6) = 46, times 100,
 // so 4600 ms.
-LDControls.MediaPlayerSeek(mediaplayerstats[mebbarowner]["object"], 100 * Math.Round(Controls.GetTextBoxText(txtbxtim) * 10));
+LDControls.MediaPlayerSeek(mediaplayerstats[medbarowner]["object"], 100 * Math.Round(Controls.GetTextBoxText(txtbxtim) * 10));
 
 }
 } else {
@@ -237,9 +237,9 @@ i += 1;
 }
 }
 
-mebbarowner = "";
+medbarowner = "";
 
-mebbarownerm = "";
+medbarownerm = "";
 
 imediatoolbarc = 1;
 // The media toolbar has six shapes, indexed 1 to 6.

@@ -131,7 +131,7 @@ internal sealed partial class _SmallBasicProgram
 		LDQueue.Enqueue("DEBUG", "Window Resized");
 		// Horizontal unit for the toolbar layout: the width is divided into 90 units. Example: 900
 		// wide gives 10, so next sits at x = 600.
-		sizefomula = GraphicsWindow.Width / 90;
+		sizeformula = GraphicsWindow.Width / 90;
 		// Updates are paused so the controls move together and the window does not redraw part-way
 		// through the layout.
 		LDGraphicsWindow.PauseUpdates();
@@ -141,18 +141,18 @@ internal sealed partial class _SmallBasicProgram
 		Shapes.Move(toolbar, 0, GraphicsWindow.Height - 35);
 		LDShapes.SetSize(toolbar2, GraphicsWindow.Width, 5);
 		Shapes.Move(toolbar2, 0, GraphicsWindow.Height - 5);
-		Controls.Move(locktoolbar, 1 * sizefomula, GraphicsWindow.Height - 30);
-		Controls.Move(back, 7 * sizefomula, GraphicsWindow.Height - 30);
-		Controls.Move(next, 60 * sizefomula, GraphicsWindow.Height - 30);
+		Controls.Move(locktoolbar, 1 * sizeformula, GraphicsWindow.Height - 30);
+		Controls.Move(back, 7 * sizeformula, GraphicsWindow.Height - 30);
+		Controls.Move(next, 60 * sizeformula, GraphicsWindow.Height - 30);
 		// ok and page are placed by a fixed pixel offset from txtpage at 23 units, so they stay
 		// beside it while the other controls scale with the width.
-		Controls.Move(ok, 23 * sizefomula + 230, GraphicsWindow.Height - 30);
-		Controls.Move(exit, 80 * sizefomula, GraphicsWindow.Height - 30);
-		Controls.Move(page, 23 * sizefomula + 65, GraphicsWindow.Height - 30);
-		Controls.Move(relaunch, 67 * sizefomula, GraphicsWindow.Height - 30);
-		Controls.Move(about, 73 * sizefomula, GraphicsWindow.Height - 30);
-		Shapes.Move(txtpage, 23 * sizefomula, GraphicsWindow.Height - 30);
-		Controls.Move(lbar, 47 * sizefomula, GraphicsWindow.Height - 30);
+		Controls.Move(ok, 23 * sizeformula + 230, GraphicsWindow.Height - 30);
+		Controls.Move(exit, 80 * sizeformula, GraphicsWindow.Height - 30);
+		Controls.Move(page, 23 * sizeformula + 65, GraphicsWindow.Height - 30);
+		Controls.Move(relaunch, 67 * sizeformula, GraphicsWindow.Height - 30);
+		Controls.Move(about, 73 * sizeformula, GraphicsWindow.Height - 30);
+		Shapes.Move(txtpage, 23 * sizeformula, GraphicsWindow.Height - 30);
+		Controls.Move(lbar, 47 * sizeformula, GraphicsWindow.Height - 30);
 		LDGraphicsWindow.ResumeUpdates();
 	}
 }

@@ -67,21 +67,21 @@ internal sealed partial class _SmallBasicProgram
         GraphicsWindow.BrushColor = "Black";
         // Toolbar positions are in units of one ninetieth of the window width. For example, a
         // width of 1800 gives 20 px per unit, so Exit at 80 units sits at x = 1600.
-        sizefomula = GraphicsWindow.Width / 90d;
+        sizeformula = GraphicsWindow.Width / 90d;
         Shapes.Move(toolbar, 0d, GraphicsWindow.Height - 35d);
         Shapes.Move(toolbar2, 0d, GraphicsWindow.Height - 5d);
-        Controls.Move(locktoolbar, 1d * sizefomula, GraphicsWindow.Height - 30d);
-        Controls.Move(back, 7d * sizefomula, GraphicsWindow.Height - 30d);
-        Controls.Move(next, 60d * sizefomula, GraphicsWindow.Height - 30d);
+        Controls.Move(locktoolbar, 1d * sizeformula, GraphicsWindow.Height - 30d);
+        Controls.Move(back, 7d * sizeformula, GraphicsWindow.Height - 30d);
+        Controls.Move(next, 60d * sizeformula, GraphicsWindow.Height - 30d);
         // The page box and Go button are offset from the "Page:" label at 23 units by fixed pixel
         // amounts, so they keep their spacing at any width.
-        Controls.Move(ok, 23d * sizefomula + 230d, GraphicsWindow.Height - 30d);
-        Controls.Move(exit, 80d * sizefomula, GraphicsWindow.Height - 30d);
-        Controls.Move(page, 23d * sizefomula + 65d, GraphicsWindow.Height - 30d);
-        Controls.Move(relaunch, 67d * sizefomula, GraphicsWindow.Height - 30d);
-        Controls.Move(about, 73d * sizefomula, GraphicsWindow.Height - 30d);
-        Shapes.Move(txtpage, 23d * sizefomula, GraphicsWindow.Height - 30d);
-        Controls.Move(lbar, 47d * sizefomula, GraphicsWindow.Height - 30d);
+        Controls.Move(ok, 23d * sizeformula + 230d, GraphicsWindow.Height - 30d);
+        Controls.Move(exit, 80d * sizeformula, GraphicsWindow.Height - 30d);
+        Controls.Move(page, 23d * sizeformula + 65d, GraphicsWindow.Height - 30d);
+        Controls.Move(relaunch, 67d * sizeformula, GraphicsWindow.Height - 30d);
+        Controls.Move(about, 73d * sizeformula, GraphicsWindow.Height - 30d);
+        Shapes.Move(txtpage, 23d * sizeformula, GraphicsWindow.Height - 30d);
+        Controls.Move(lbar, 47d * sizeformula, GraphicsWindow.Height - 30d);
         LDShapes.ZIndex(back, 2d);
         LDShapes.ZIndex(next, 2d);
         LDShapes.ZIndex(ok, 2d);
@@ -156,9 +156,9 @@ internal sealed partial class _SmallBasicProgram
         purgeopacity = "False";
         ethread = 0;
         medbarshown = "False";
-        mebbarowner = "";
-        mebbarownerm = "";
-        mebbarownerph = "";
+        medbarowner = "";
+        medbarownerm = "";
+        medbarownerph = "";
         medtoolbaractive = "False";
         notsetupmedtbar = "True";
         cdebug = "";
@@ -632,10 +632,10 @@ internal sealed partial class _SmallBasicProgram
                 // When the pointer leaves both the media bar and every shape of its owner, a
                 // MouseLeave event is queued. The "1=...;2=...;" text is read as an array, with
                 // index 1 the shape and index 2 the event name, like the real shape events.
-                if (!Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(FCControls.IsMoveOver(mediarect), FCControls.IsMoveOver(ppbut)), FCControls.IsMoveOver(sbut)), FCControls.IsMoveOver(abut)), FCControls.IsMoveOver(txtbxtim)), FCControls.IsMoveOver(shptim)), FCControls.IsMoveOver(mebbarowner)), FCControls.IsMoveOver(mebbarownerm)), FCControls.IsMoveOver(mebbarownerph)))
+                if (!Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(FCControls.IsMoveOver(mediarect), FCControls.IsMoveOver(ppbut)), FCControls.IsMoveOver(sbut)), FCControls.IsMoveOver(abut)), FCControls.IsMoveOver(txtbxtim)), FCControls.IsMoveOver(shptim)), FCControls.IsMoveOver(medbarowner)), FCControls.IsMoveOver(medbarownerm)), FCControls.IsMoveOver(medbarownerph)))
                 {
                     medtoolbaractive = "False";
-                    LDQueue.Enqueue("SHAPE_EVENT", "1=" + mebbarowner + ";2=MouseLeave;");
+                    LDQueue.Enqueue("SHAPE_EVENT", "1=" + medbarowner + ";2=MouseLeave;");
                 }
             }
             // A click is tracked across events. MouseDown on a media shape arms clkobjmon, and the
@@ -712,17 +712,17 @@ internal sealed partial class _SmallBasicProgram
                         // The bar is hidden only if the pointer has left the owner's shapes and is
                         // also not over the bar itself. Moving from a shape onto its bar keeps the
                         // bar open.
-                        if (Primitive.op_Or(Primitive.op_Or(Primitive.GetArrayValue(cmediaobj, 1) == mebbarowner, Primitive.GetArrayValue(cmediaobj, 1) == Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, mebbarowner), "musicimg")), Primitive.GetArrayValue(cmediaobj, 1) == Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, mebbarowner), "ph")))
+                        if (Primitive.op_Or(Primitive.op_Or(Primitive.GetArrayValue(cmediaobj, 1) == medbarowner, Primitive.GetArrayValue(cmediaobj, 1) == Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, medbarowner), "musicimg")), Primitive.GetArrayValue(cmediaobj, 1) == Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, medbarowner), "ph")))
                         {
-                            if (Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(FCControls.IsMoveOver(mediarect), FCControls.IsMoveOver(ppbut)), FCControls.IsMoveOver(sbut)), FCControls.IsMoveOver(abut)), FCControls.IsMoveOver(txtbxtim)), FCControls.IsMoveOver(shptim)), FCControls.IsMoveOver(mebbarowner)), FCControls.IsMoveOver(mebbarownerm)), FCControls.IsMoveOver(mebbarownerph)))
+                            if (Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(FCControls.IsMoveOver(mediarect), FCControls.IsMoveOver(ppbut)), FCControls.IsMoveOver(sbut)), FCControls.IsMoveOver(abut)), FCControls.IsMoveOver(txtbxtim)), FCControls.IsMoveOver(shptim)), FCControls.IsMoveOver(medbarowner)), FCControls.IsMoveOver(medbarownerm)), FCControls.IsMoveOver(medbarownerph)))
                             {
                                 medtoolbaractive = "True";
                             }
                             else
                             {
-                                mebbarowner = "";
-                                mebbarownerm = "";
-                                mebbarownerph = "";
+                                medbarowner = "";
+                                medbarownerm = "";
+                                medbarownerph = "";
                                 for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                 {
                                     Shapes.HideShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
@@ -752,8 +752,8 @@ internal sealed partial class _SmallBasicProgram
                                 {
                                     if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "controls"))
                                     {
-                                        mebbarowner = cmedobjfmi;
-                                        mebbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
+                                        medbarowner = cmedobjfmi;
+                                        medbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
                                         for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                         {
                                             Shapes.ShowShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
@@ -777,9 +777,9 @@ internal sealed partial class _SmallBasicProgram
                                 {
                                     if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "controls"))
                                     {
-                                        mebbarowner = cmedobjfmi;
-                                        mebbarownerm = Primitive.GetArrayValue(cmediaobj, 1);
-                                        mebbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
+                                        medbarowner = cmedobjfmi;
+                                        medbarownerm = Primitive.GetArrayValue(cmediaobj, 1);
+                                        medbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
                                         for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                         {
                                             Shapes.ShowShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
@@ -799,15 +799,15 @@ internal sealed partial class _SmallBasicProgram
                                 {
                                     if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "controls"))
                                     {
-                                        mebbarowner = cmedobjfmi;
+                                        medbarowner = cmedobjfmi;
                                         // Hovering a placeholder also records the music image when
                                         // the media is music, so hovering either shape keeps the
                                         // bar owned.
                                         if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ismusic"))
                                         {
-                                            mebbarownerm = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "musicimg");
+                                            medbarownerm = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "musicimg");
                                         }
-                                        mebbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
+                                        medbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
                                         for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                         {
                                             Shapes.ShowShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
@@ -899,17 +899,17 @@ internal sealed partial class _SmallBasicProgram
                     }
                     if (Primitive.GetArrayValue(cmediaobj, 2) == "MouseLeave")
                     {
-                        if (Primitive.op_Or(Primitive.op_Or(Primitive.GetArrayValue(cmediaobj, 1) == mebbarowner, Primitive.GetArrayValue(cmediaobj, 1) == Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, mebbarowner), "musicimg")), Primitive.GetArrayValue(cmediaobj, 1) == Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, mebbarowner), "ph")))
+                        if (Primitive.op_Or(Primitive.op_Or(Primitive.GetArrayValue(cmediaobj, 1) == medbarowner, Primitive.GetArrayValue(cmediaobj, 1) == Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, medbarowner), "musicimg")), Primitive.GetArrayValue(cmediaobj, 1) == Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, medbarowner), "ph")))
                         {
-                            if (Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(FCControls.IsMoveOver(mediarect), FCControls.IsMoveOver(ppbut)), FCControls.IsMoveOver(sbut)), FCControls.IsMoveOver(abut)), FCControls.IsMoveOver(txtbxtim)), FCControls.IsMoveOver(shptim)), FCControls.IsMoveOver(mebbarowner)), FCControls.IsMoveOver(mebbarownerm)), FCControls.IsMoveOver(mebbarownerph)))
+                            if (Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(Primitive.op_Or(FCControls.IsMoveOver(mediarect), FCControls.IsMoveOver(ppbut)), FCControls.IsMoveOver(sbut)), FCControls.IsMoveOver(abut)), FCControls.IsMoveOver(txtbxtim)), FCControls.IsMoveOver(shptim)), FCControls.IsMoveOver(medbarowner)), FCControls.IsMoveOver(medbarownerm)), FCControls.IsMoveOver(medbarownerph)))
                             {
                                 medtoolbaractive = "True";
                             }
                             else
                             {
-                                mebbarowner = "";
-                                mebbarownerm = "";
-                                mebbarownerph = "";
+                                medbarowner = "";
+                                medbarownerm = "";
+                                medbarownerph = "";
                                 for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                 {
                                     Shapes.HideShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
@@ -931,8 +931,8 @@ internal sealed partial class _SmallBasicProgram
                                 {
                                     if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "controls"))
                                     {
-                                        mebbarowner = cmedobjfmi;
-                                        mebbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
+                                        medbarowner = cmedobjfmi;
+                                        medbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
                                         for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                         {
                                             Shapes.ShowShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
@@ -952,9 +952,9 @@ internal sealed partial class _SmallBasicProgram
                                 {
                                     if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "controls"))
                                     {
-                                        mebbarowner = cmedobjfmi;
-                                        mebbarownerm = Primitive.GetArrayValue(cmediaobj, 1);
-                                        mebbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
+                                        medbarowner = cmedobjfmi;
+                                        medbarownerm = Primitive.GetArrayValue(cmediaobj, 1);
+                                        medbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
                                         for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                         {
                                             Shapes.ShowShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
@@ -974,12 +974,12 @@ internal sealed partial class _SmallBasicProgram
                                 {
                                     if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "controls"))
                                     {
-                                        mebbarowner = cmedobjfmi;
+                                        medbarowner = cmedobjfmi;
                                         if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ismusic"))
                                         {
-                                            mebbarownerm = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "musicimg");
+                                            medbarownerm = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "musicimg");
                                         }
-                                        mebbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
+                                        medbarownerph = Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, cmedobjfmi), "ph");
                                         for (imediatoolbarc = 1; imediatoolbarc <= 6; imediatoolbarc = imediatoolbarc + 1)
                                         {
                                             Shapes.ShowShape(Primitive.GetArrayValue(mediatoolbar, imediatoolbarc));
@@ -1061,15 +1061,15 @@ internal sealed partial class _SmallBasicProgram
                 }
             }
             // Position and length are shown only while a bar has an owner.
-            if (Primitive.op_And(medbarshown, mebbarowner != ""))
+            if (Primitive.op_And(medbarshown, medbarowner != ""))
             {
-                if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, mebbarowner), "isplaying"))
+                if (Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, medbarowner), "isplaying"))
                 {
                     LDControls.TextBoxReadOnly(txtbxtim, "True");
                     // Milliseconds become seconds with one decimal. For example, 12345 ms / 100 =
                     // 123.45, rounded to 123, times 0.1 = 12.3 s.
-                    Controls.SetTextBoxText(txtbxtim, 0.1 * Math.Round(LDControls.MediaPlayerPosition(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, mebbarowner), "object")) / 100d));
-                    Shapes.SetText(shptim, Text.Append(" / ", 0.1 * Math.Round(LDControls.MediaPlayerPlayTime(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, mebbarowner), "object")) / 100d)));
+                    Controls.SetTextBoxText(txtbxtim, 0.1 * Math.Round(LDControls.MediaPlayerPosition(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, medbarowner), "object")) / 100d));
+                    Shapes.SetText(shptim, Text.Append(" / ", 0.1 * Math.Round(LDControls.MediaPlayerPlayTime(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, medbarowner), "object")) / 100d)));
                     Controls.SetButtonCaption(ppbut, "Pause");
                     // While playing, the box is read-only and refreshed every pass. When playback
                     // stops, notsetupmedtbar lets one final refresh make it editable without
@@ -1079,8 +1079,8 @@ internal sealed partial class _SmallBasicProgram
                 else if (notsetupmedtbar == "True")
                 {
                     LDControls.TextBoxReadOnly(txtbxtim, "False");
-                    Controls.SetTextBoxText(txtbxtim, 0.1 * Math.Round(LDControls.MediaPlayerPosition(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, mebbarowner), "object")) / 100d));
-                    Shapes.SetText(shptim, Text.Append(" / ", 0.1 * Math.Round(LDControls.MediaPlayerPlayTime(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, mebbarowner), "object")) / 100d)));
+                    Controls.SetTextBoxText(txtbxtim, 0.1 * Math.Round(LDControls.MediaPlayerPosition(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, medbarowner), "object")) / 100d));
+                    Shapes.SetText(shptim, Text.Append(" / ", 0.1 * Math.Round(LDControls.MediaPlayerPlayTime(Primitive.GetArrayValue(Primitive.GetArrayValue(mediaplayerstats, medbarowner), "object")) / 100d)));
                     Controls.SetButtonCaption(ppbut, "Play");
                     notsetupmedtbar = "False";
                 }

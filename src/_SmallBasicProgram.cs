@@ -20,7 +20,7 @@ internal sealed partial class _SmallBasicProgram
     private static Microsoft.SmallBasic.Library.Primitive txtpage;
     private static Microsoft.SmallBasic.Library.Primitive locktoolbar;
     private static Microsoft.SmallBasic.Library.Primitive lbar;
-    private static Microsoft.SmallBasic.Library.Primitive sizefomula;
+    private static Microsoft.SmallBasic.Library.Primitive sizeformula;
     private static Microsoft.SmallBasic.Library.Primitive mediarect;
     private static Microsoft.SmallBasic.Library.Primitive ppbut;
     private static Microsoft.SmallBasic.Library.Primitive sbut;
@@ -68,9 +68,9 @@ internal sealed partial class _SmallBasicProgram
     private static Microsoft.SmallBasic.Library.Primitive purgeopacity;
     private static Microsoft.SmallBasic.Library.Primitive ethread;
     private static Microsoft.SmallBasic.Library.Primitive medbarshown;
-    private static Microsoft.SmallBasic.Library.Primitive mebbarowner;
-    private static Microsoft.SmallBasic.Library.Primitive mebbarownerm;
-    private static Microsoft.SmallBasic.Library.Primitive mebbarownerph;
+    private static Microsoft.SmallBasic.Library.Primitive medbarowner;
+    private static Microsoft.SmallBasic.Library.Primitive medbarownerm;
+    private static Microsoft.SmallBasic.Library.Primitive medbarownerph;
     private static Microsoft.SmallBasic.Library.Primitive medtoolbaractive;
     private static Microsoft.SmallBasic.Library.Primitive notsetupmedtbar;
     private static Microsoft.SmallBasic.Library.Primitive cdebug;
