@@ -11,7 +11,7 @@ internal sealed partial class _SmallBasicProgram
     {
         // Runs forever. Nothing in this method ever leaves the loop, so it must run on its own
         // thread.
-        while (Primitive.ConvertToBoolean("True"))
+        while (true)
         {
             // Drains every pending request before sleeping, so a burst of key presses is handled
             // in one pass.

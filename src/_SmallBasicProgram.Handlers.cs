@@ -283,7 +283,7 @@ LDCursors.Arrow();
 }
 
 internal static void audioloop() {
-while (Primitive.ConvertToBoolean(true)) {
+while (true) {
 while (Primitive.ConvertToBoolean(LDQueue.GetCount("AUDIOC") > 0)) {
 Primitive completedplayer = LDQueue.Dequeue("AUDIOC");
 i100 = 1;
